@@ -1,0 +1,79 @@
+using Dalrania.MathSolver.Visitors;
+using Dalrania.MathSolver.Operations;
+using Dalrania.MathSolver.Nodes;
+using Dalrania.MathSolver.Interfaces;
+
+namespace Dalrania.MathSolver.Rules
+{
+    /// <summary>
+    /// Factors each side with the factor visitor; the translator key it reports depends on how the
+    /// last factoring was done.
+    /// </summary>
+    public class CFactorPolynomialRule : CRule
+    {
+        public CFactorPolynomialRule()
+        {
+            TranslatorKey = ETranslatorKey.FactorPolynomial;
+            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1;
+        }
+
+        /// <summary>
+        /// Reset puts the key back, because Apply may have set it to the distributive-property key.
+        /// </summary>
+        public override void Reset()
+        {
+            TranslatorKey = ETranslatorKey.FactorPolynomial;
+            return;
+        }
+
+        public override bool Apply(CEquation equation)
+        {
+            CExpression expLeft = equation.ExpressionLeft;
+            CExpression expRight = equation.ExpressionRight;
+
+            bool changed = false;
+
+            if (Apply(expLeft) == true)
+                changed = true;
+
+            if (Apply(expRight) == true)
+                changed = true;
+
+            if( changed)
+            {
+                RaiseChangedEvent(equation);
+                return true;
+            }
+            return false;
+        }
+
+        public override bool Apply(CExpression expression)
+        {
+            // Expressions just expanded by FOIL or polynomial expansion are skipped.
+            if (expression.AllowFactoring == false)
+            {
+                return false;
+            }
+
+            CFactorPolynomialVisitor visitor = VisitorRegistry.Instance.GetVisitor<CFactorPolynomialVisitor>();
+            // The visitor may give back a new root, so it always replaces the old one.
+            expression.RootNode = expression.RootNode.Accept(visitor);
+
+            if (visitor.Changed == false)
+            {
+                return false;
+            }
+
+            if (visitor.UsingDistributiveProperty)
+            {
+                TranslatorKey = ETranslatorKey.Factor_DistributiveProperty;
+            }
+            else
+            {
+                TranslatorKey = ETranslatorKey.FactorPolynomial;
+            }
+
+            return true;
+        }
+    }
+}

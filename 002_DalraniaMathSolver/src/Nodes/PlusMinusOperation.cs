@@ -1,0 +1,6 @@
+using Dalrania.MathSolver.Interfaces;
+using Dalrania.MathSolver.Operations;
+
+namespace Dalrania.MathSolver.Nodes
+{
+}
