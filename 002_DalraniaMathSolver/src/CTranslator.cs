@@ -123,6 +123,9 @@ namespace Dalrania.MathSolver
 				m_Dictionary.Add (ETranslatorKey.SYSTEM_OF_EQUATIONS							,"System of Equations"					);
 				m_Dictionary.Add (ETranslatorKey.THE_EQUATION_HAS_AN_IMAGINARY_SOLUTION		,"The equation has an imaginary solution!");
 				m_Dictionary.Add (ETranslatorKey.THE_SOLUTION_IS_ALL_REAL_NUMBERS				,"The solution is all real numbers."	);
+				m_Dictionary.Add (ETranslatorKey.SIMPLIFY										,"Simplify"								);
+				m_Dictionary.Add (ETranslatorKey.ISOLATE_VARIABLE_ON_CRITICAL_VALUE			,"Isolate Variable on Critical Value"	);
+				m_Dictionary.Add (ETranslatorKey.SUBTRACT_BOTH_SIDES							,"Subtract Both Sides"					);
 
 			}
 		}

@@ -11,7 +11,7 @@ namespace Dalrania.MathSolver
     /// Data for one solver step. By default the step is shown, marks nodes dirty, and is logged at
     /// MINIMUM verbosity.
     /// </summary>
-    public class ChangedEventArgs : EventArgs
+    public partial class ChangedEventArgs : EventArgs
     {
         public ETranslatorKey RuleName
         {
@@ -46,7 +46,7 @@ namespace Dalrania.MathSolver
         }
     }
 
-    public class ErrorEventArgs : EventArgs
+    public partial class ErrorEventArgs : EventArgs
     {
         public ETranslatorKey Error
         {
@@ -57,7 +57,7 @@ namespace Dalrania.MathSolver
     /// <summary>
     /// Carries a branched copy of the equation and its index, for example one per ± root.
     /// </summary>
-    public class ForkEquationArgs : EventArgs
+    public partial class ForkEquationArgs : EventArgs
     {
         public CEquation equation
         {
@@ -331,7 +331,7 @@ namespace Dalrania.MathSolver
             }
         }
 
-        public void SetDirtyRecursive(bool bDirty)
+        public void SetDirtyRecursive(bool bDirty = true)
         {
             if (ExpressionLeft != null &&
                 ExpressionLeft.RootNode != null)

@@ -10,7 +10,7 @@ namespace Dalrania.MathSolver
     /// <summary>
     /// Carries a new title text to ChangedEventHandler subscribers.
     /// </summary>
-    public class ChangedEventArgs : EventArgs
+    public partial class ChangedEventArgs : EventArgs
     {
         public string TitleText { get; set; }
     }
@@ -119,6 +119,9 @@ namespace Dalrania.MathSolver
         SYSTEM_OF_EQUATIONS,
         THE_EQUATION_HAS_AN_IMAGINARY_SOLUTION,
         THE_SOLUTION_IS_ALL_REAL_NUMBERS,
+        SIMPLIFY,
+        ISOLATE_VARIABLE_ON_CRITICAL_VALUE,
+        SUBTRACT_BOTH_SIDES,
     }
 
     /// <summary>
@@ -134,10 +137,11 @@ namespace Dalrania.MathSolver
         ALGEBRA2 = 4,
         GEOMETRY = 8,
         PRE_CALCULUS = 16,
-        CALCULUS = ALGEBRA1 | PRE_CALCULUS
+        CALCULUS = ALGEBRA1 | PRE_CALCULUS,
+        ALL = PRE_ALGEBRA | ALGEBRA1 | ALGEBRA2 | GEOMETRY | PRE_CALCULUS
     }
 
-    public class ErrorEventArgs : EventArgs
+    public partial class ErrorEventArgs : EventArgs
     {
         public ETranslatorKey ErrorKey { get; set; }
     }
@@ -156,7 +160,7 @@ namespace Dalrania.MathSolver
         NOT_EQUAL_TO,
     }
 
-    public class ForkEquationArgs : EventArgs
+    public partial class ForkEquationArgs : EventArgs
     {
         public string Equation { get; set; }
     }

@@ -175,7 +175,7 @@ namespace Dalrania.MathSolver {
 		/// <summary>
 		/// The course flags stored here decide later whether ApplyVisitor runs the rule.
 		/// </summary>
-		public void RegisterVisitorRule<T>(ETranslatorKey eTranslatorKey, ECourseFlags courseFlags) where T : CNodeVisitor {
+		public void RegisterVisitorRule<T>(ETranslatorKey eTranslatorKey, ECourseFlags courseFlags = ECourseFlags.ALL) where T : CNodeVisitor {
 			CVisitorRule rule = new CVisitorRule(typeof(T).Name, eTranslatorKey);
 			rule.CourseFlags = courseFlags;
 			Type type = typeof(T);

@@ -11,15 +11,15 @@ namespace Dalrania.MathSolver.Rules
     {
         public CApplyFoilMethod()
         {
-            TranslatorKey = ETranslatorKey.ApplyFoilMethod;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1;
+            TranslatorKey = ETranslatorKey.APPLY_FOIL_METHOD;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA;
         }
 
         public override bool Apply(CEquation equation)
         {
             // Skips an equation whose last rule was factoring, so that FOIL does not undo a
             // factoring step.
-            if (equation.Rule == ETranslatorKey.FactorPolynomial)
+            if (equation.Rule == ETranslatorKey.FACTOR_TRINOMIAL)
                 return false;
 
             // Non-short-circuit "|" makes sure both sides are visited even when the left side
@@ -35,7 +35,7 @@ namespace Dalrania.MathSolver.Rules
 
         public override bool Apply(CExpression expression)
         {
-            if (expression.Rule == ETranslatorKey.FactorPolynomial)
+            if (expression.Rule == ETranslatorKey.FACTOR_TRINOMIAL)
                 return false;
 
             if (RuleRegistry.Instance.ApplyVisitor<CFoilMethodVisitor>(expression))

@@ -13,8 +13,8 @@ namespace Dalrania.MathSolver.Rules
     {
         public CApplyQuadraticFormulaRule()
         {
-            TranslatorKey = ETranslatorKey.ApplyQuadraticFormulaKey;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1;
+            TranslatorKey = ETranslatorKey.APPLY_QUADRATIC_FORMULA;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA;
         }
 
         public override bool Apply(CEquation equation)

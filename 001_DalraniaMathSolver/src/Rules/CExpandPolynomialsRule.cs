@@ -12,14 +12,14 @@ namespace Dalrania.MathSolver.Rules
     {
         public CExpandPolynomialsRule()
         {
-            TranslatorKey = ETranslatorKey.ExpandPolynomials;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1;
+            TranslatorKey = ETranslatorKey.EXPAND_POLYNOMIALS;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA;
         }
 
         public override bool Apply(CEquation equation)
         {
             // Skips an equation whose last rule was factoring, so that expanding does not undo it.
-            if (equation.Rule == ETranslatorKey.FactorPolynomial)
+            if (equation.Rule == ETranslatorKey.FACTOR_TRINOMIAL)
                 return false;
 
             return RuleRegistry.Instance.ApplyVisitor<CPolynomialEvaluatorVisitor>(equation);
@@ -27,7 +27,7 @@ namespace Dalrania.MathSolver.Rules
 
         public override bool Apply(CExpression expression)
         {
-            if (expression.Rule == ETranslatorKey.FactorPolynomial)
+            if (expression.Rule == ETranslatorKey.FACTOR_TRINOMIAL)
                 return false;
 
             if (RuleRegistry.Instance.ApplyVisitor<CPolynomialEvaluatorVisitor>(expression))

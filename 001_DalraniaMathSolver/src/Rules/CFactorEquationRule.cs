@@ -13,8 +13,8 @@ namespace Dalrania.MathSolver.Rules
     {
         public CFactorEquationRule()
         {
-            TranslatorKey = ETranslatorKey.FactorPolynomial;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1;
+            TranslatorKey = ETranslatorKey.FACTOR_TRINOMIAL;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA;
         }
 
         public override bool Apply(CEquation equation)

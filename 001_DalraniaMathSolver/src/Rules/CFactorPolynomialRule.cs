@@ -13,8 +13,8 @@ namespace Dalrania.MathSolver.Rules
     {
         public CFactorPolynomialRule()
         {
-            TranslatorKey = ETranslatorKey.FactorPolynomial;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1;
+            TranslatorKey = ETranslatorKey.FACTOR_TRINOMIAL;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA;
         }
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace Dalrania.MathSolver.Rules
         /// </summary>
         public override void Reset()
         {
-            TranslatorKey = ETranslatorKey.FactorPolynomial;
+            TranslatorKey = ETranslatorKey.FACTOR_TRINOMIAL;
             return;
         }
 
@@ -66,11 +66,11 @@ namespace Dalrania.MathSolver.Rules
 
             if (visitor.UsingDistributiveProperty)
             {
-                TranslatorKey = ETranslatorKey.Factor_DistributiveProperty;
+                TranslatorKey = ETranslatorKey.FACTOR_VARIABLE;
             }
             else
             {
-                TranslatorKey = ETranslatorKey.FactorPolynomial;
+                TranslatorKey = ETranslatorKey.FACTOR_TRINOMIAL;
             }
 
             return true;

@@ -11,8 +11,8 @@ namespace Dalrania.MathSolver.Rules
     {
         public CForkAbsoluteValueRule()
         {
-            TranslatorKey = ETranslatorKey.ForkAbsoluteValueKey;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1;
+            TranslatorKey = ETranslatorKey.REMOVE_ABSOLUTE_VALUE;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA;
         }
 
         public override bool Apply(CEquation equation)

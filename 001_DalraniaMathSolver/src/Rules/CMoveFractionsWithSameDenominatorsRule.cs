@@ -13,8 +13,8 @@ namespace Dalrania.MathSolver.Rules
     {
         public CMoveFractionsWithSameDenominatorsRule()
         {
-            TranslatorKey = ETranslatorKey.MoveFractionsWithSameDenom;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1;
+            TranslatorKey = ETranslatorKey.MOVE_FRACTIONS_WITH_SAME_DENOMINATOR;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA;
         }
 
         public override bool Apply(CEquation equation)

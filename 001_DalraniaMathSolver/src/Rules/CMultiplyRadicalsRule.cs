@@ -11,8 +11,8 @@ namespace Dalrania.MathSolver.Rules
     {
         public CMultiplyRadicalsRule()
         {
-            TranslatorKey = ETranslatorKey.MultiplyRadicals;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1;
+            TranslatorKey = ETranslatorKey.MULTIPLY_RADICALS;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA;
         }
 
         public override bool Apply(CEquation equation)
@@ -31,7 +31,7 @@ namespace Dalrania.MathSolver.Rules
         {
             // Skips expressions whose last step separated radicals, so the two steps do not undo
             // each other.
-            if (expression.Rule == ETranslatorKey.SeparateRadicals)
+            if (expression.Rule == ETranslatorKey.SEPARATE_RADICAL_TERMS)
                 return false;
 
             return RuleRegistry.Instance.ApplyVisitor<CRadicalMultiplicationVisitor>(expression);

@@ -12,8 +12,8 @@ namespace Dalrania.MathSolver.Rules
     {
         public CRaiseBothSidesToPower()
         {
-            TranslatorKey = ETranslatorKey.Factor_by_raising_both_sides_to_a_power_;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Algebra2;
+            TranslatorKey = ETranslatorKey.RAISE_BOTH_SIDES_TO_POWER;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.ALGEBRA2;
         }
 
         //raises both sides to a power when:
@@ -59,7 +59,7 @@ namespace Dalrania.MathSolver.Rules
                             equation.HasCandidateAnswers = true;
                             // TranslatorKey is reassigned because the branch below can leave it
                             // set to the squaring key from an earlier call.
-                            TranslatorKey = ETranslatorKey.Factor_by_raising_both_sides_to_a_power_;
+                            TranslatorKey = ETranslatorKey.RAISE_BOTH_SIDES_TO_POWER;
                             RaiseChangedEvent(equation);
                             return true;
                         }
@@ -85,12 +85,12 @@ namespace Dalrania.MathSolver.Rules
                         // power, or one that is not a number, uses the general key.
                         if (exponent.Exponent.GetAsNumber().CompareTo(2) == 0)
                         {
-                            TranslatorKey = ETranslatorKey.Factor_by_squaring_both_sides;
+                            TranslatorKey = ETranslatorKey.SQUARE_BOTH_SIDES;
                         }
                         else 
-                            TranslatorKey = ETranslatorKey.Factor_by_raising_both_sides_to_a_power_;
+                            TranslatorKey = ETranslatorKey.RAISE_BOTH_SIDES_TO_POWER;
                     }
-                    else TranslatorKey = ETranslatorKey.Factor_by_raising_both_sides_to_a_power_;
+                    else TranslatorKey = ETranslatorKey.RAISE_BOTH_SIDES_TO_POWER;
                     RaiseChangedEvent(equation);
                     return true;
                 }
@@ -100,7 +100,7 @@ namespace Dalrania.MathSolver.Rules
             if (expLeft.RootNode is CAddOperation)
             {
                 // A sum produced by subtracting both sides is left alone at this step.
-                if (expLeft.Rule == ETranslatorKey.Subtract_both_sides_)
+                if (expLeft.Rule == ETranslatorKey.SUBTRACT_BOTH_SIDES)
                     return false;
                 // Every term of the sum must be a radical or contain one before both sides are
                 // squared.

@@ -13,15 +13,15 @@ namespace Dalrania.MathSolver.Rules
     {
         public CSeparateRadicalTermsRule()
         {
-            TranslatorKey = ETranslatorKey.Separate_Radical;
-            CourseFlags = ECourseFlags.Algebra1 | ECourseFlags.Algebra2;
+            TranslatorKey = ETranslatorKey.SEPARATE_RADICAL_TERMS;
+            CourseFlags = ECourseFlags.ALGEBRA1 | ECourseFlags.ALGEBRA2;
         }
 
         public override bool Apply(CEquation equation)
         {
             // An equation whose radical was just isolated is not separated again, which prevents
             // the two rules from undoing each other.
-            if (equation.Rule == ETranslatorKey.Isolate_the_radical)
+            if (equation.Rule == ETranslatorKey.MOVE_NON_RADICAL_TERMS_TO_RIGHT)
                 return false;
             // The non-short-circuit | makes both sides get visited even when the left side already
             // changed.
@@ -37,7 +37,7 @@ namespace Dalrania.MathSolver.Rules
         { 
             // The same guard applies per expression, since the rule can be applied to a single
             // expression directly.
-            if (expression.Rule == ETranslatorKey.Isolate_the_radical)
+            if (expression.Rule == ETranslatorKey.MOVE_NON_RADICAL_TERMS_TO_RIGHT)
                 return false;
             var visitor = VisitorRegistry.Instance.GetVisitor<CSeparateRadicalTermsVisitor>();
             if (RuleRegistry.Instance.ApplyVisitor<CSeparateRadicalTermsVisitor>(expression))

@@ -337,7 +337,7 @@ namespace Dalrania.MathSolver.Nodes
         /// Besides marking the cells, this re-bases the depth of each cell's children to one below
         /// this matrix. The cells themselves are not given a depth here.
         /// </summary>
-        public override void SetDirtyRecursive(bool bDirty)
+        public override void SetDirtyRecursive(bool bDirty = true)
         {
             for (uint r = 0; r < NumRows; r++)
             {

@@ -192,7 +192,7 @@ namespace Dalrania.MathSolver.Nodes
             Children = children;
         }
 
-        public virtual void SetDirty(bool bDirty)
+        public virtual void SetDirty(bool bDirty = true)
         {
             IsDirty = bDirty;
         }
@@ -200,7 +200,7 @@ namespace Dalrania.MathSolver.Nodes
         /// <summary>
         /// Null children are skipped, so partly filled two-child operations can still be marked.
         /// </summary>
-        public virtual void SetDirtyRecursive(bool bDirty)
+        public virtual void SetDirtyRecursive(bool bDirty = true)
         {
             SetDirty(bDirty);
             foreach (CNode child in Children)

@@ -6,7 +6,6 @@ using HtmlAgilityPack;
 
 using Dalrania.MathSolver.Interfaces;
 using Dalrania.MathSolver.Operations;
-using Dalrania.MathSolver.Solvers;
 using Dalrania.MathSolver.Utilities;
 
 namespace Dalrania.MathSolver.Nodes
@@ -84,7 +83,7 @@ namespace Dalrania.MathSolver.Nodes
 
 			htmlParentNode.AppendChild(mrowNode);
 		}
-	    public override void SetDirty(bool bDirty)
+	    public override void SetDirty(bool bDirty = true)
 	    {
 	        IsDirty = bDirty;
             if (Coefficient != null)

@@ -3,7 +3,6 @@ using System.Text;
 using HtmlAgilityPack;
 using Dalrania.MathSolver.Interfaces;
 using Dalrania.MathSolver.Operations;
-using Dalrania.MathSolver.Solvers;
 
 namespace Dalrania.MathSolver.Nodes
 {

@@ -131,6 +131,14 @@ namespace Dalrania.MathSolver.Operations
             return node;
         }
 
+        /// <summary>
+        /// Has no opposite form; callers get null.
+        /// </summary>
+        public override COperation CloneOpposite()
+        {
+            return null;
+        }
+
         public override bool IsSignPositive()
         {
             // The result is the opposite of the child's sign. A null Child throws.

@@ -183,6 +183,14 @@ namespace Dalrania.MathSolver.Operations
         }
 
         /// <summary>
+        /// Has no opposite form; callers get null.
+        /// </summary>
+        public override COperation CloneOpposite()
+        {
+            return null;
+        }
+
+        /// <summary>
         /// Only a fractional exponent counts as possibly irrational. Every other exponent is
         /// treated as giving a rational result, without looking at the base.
         /// </summary>

@@ -562,7 +562,7 @@ namespace Dalrania.MathSolver.ProblemSolvers
 				{
 					// At step 0 nothing has been rewritten yet, so the inequality rule is skipped
 					// and false is returned without clearing the trees.
-					if ((int)CMathSolver.Config.Course >= (int)ECourse.Algebra &&
+					if ((int)CMathSolver.Config.Course >= (int)ECourseFlags.ALGEBRA1 &&
 						this._nStep > 0 &&
 						equation is CInequation)
 					{

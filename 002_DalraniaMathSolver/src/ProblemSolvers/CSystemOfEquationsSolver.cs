@@ -33,7 +33,7 @@ namespace Dalrania.MathSolver.ProblemSolvers
             string[] strArrays = sProblem.Split(new char[] { ';' });
             // Only the first 2 equations are used up to Algebra One, and 3 after it; any extra
             // inputs separated by ';' are dropped.
-            int nEquationCount = CMathSolver.Config.Course <= ECourse.ALGEBRA_ONE ? 2 : 3;
+            int nEquationCount = CMathSolver.Config.Course <= ECourseFlags.ALGEBRA1 ? 2 : 3;
             strArrays = strArrays.Take<string>(nEquationCount).ToArray<string>();
             string[] strArrays1 = strArrays;
             for (int i = 0; i < (int)strArrays1.Length; i++)

@@ -33,7 +33,7 @@ namespace Dalrania.MathSolver.Utilities
 		public string Solve() {
 			// Any Function value not handled below yields an empty string.
 			string answer = string.Empty;
-			if (Function == EFunction.FUNCTION_MULITPLY_NUMBERS) {
+			if (Function == EFunction.FUNCTION_MULTIPLY_NUMBER_BY_NUMBER) {
 				// The long product can overflow and wrap without an error, since unchecked
 				// arithmetic is the default.
 				answer = "" + (A * B);

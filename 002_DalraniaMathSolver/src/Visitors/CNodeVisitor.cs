@@ -1,7 +1,6 @@
 using Dalrania.MathSolver.Interfaces;
 using Dalrania.MathSolver.Nodes;
 using Dalrania.MathSolver.Operations;
-using Dalrania.MathSolver.Solvers;
 
 namespace Dalrania.MathSolver.Visitors
 {

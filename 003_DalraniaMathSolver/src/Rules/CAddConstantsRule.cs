@@ -18,15 +18,15 @@ namespace Dalrania.MathSolver.Rules
         #region Construction
         public CAddConstantsRule()
         {
-            TranslatorKey = ETranslatorKey.AddConstants;
-            CourseFlags = ECourseFlags.All;
+            TranslatorKey = ETranslatorKey.ADD_CONSTANTS;
+            CourseFlags = ECourseFlags.ALL;
         }
         #endregion
 
         #region Overrides
         public override void Reset()
         {
-            TranslatorKey = ETranslatorKey.AddConstants;
+            TranslatorKey = ETranslatorKey.ADD_CONSTANTS;
         }     
 
         /// <summary>
@@ -46,11 +46,11 @@ namespace Dalrania.MathSolver.Rules
             {
                 if (AllNegativeTerms)
                 {
-                    TranslatorKey = ETranslatorKey.AddConstantsAllNegatives;
+                    TranslatorKey = ETranslatorKey.SUBTRACT_CONSTANTS;
                 }
                 else
                 {
-                    TranslatorKey = ETranslatorKey.AddConstants;
+                    TranslatorKey = ETranslatorKey.ADD_CONSTANTS;
                 }
 
             	// Only one change event is raised for the whole equation, after both sides are
@@ -82,7 +82,7 @@ namespace Dalrania.MathSolver.Rules
                 {
                     // The key is switched here as well as in Apply(CEquation), so a caller
                     // applying only an expression still gets the all-negatives key.
-                    TranslatorKey = ETranslatorKey.AddConstantsAllNegatives;
+                    TranslatorKey = ETranslatorKey.SUBTRACT_CONSTANTS;
                 }
                 return true;
             }

@@ -11,8 +11,8 @@ namespace Dalrania.MathSolver.Rules
         #region Construction
         public CDivideBothSidesByTermRule()
         {
-            TranslatorKey = ETranslatorKey.DivideBothSidesByCoefficient;
-            CourseFlags = ECourseFlags.All;
+            TranslatorKey = ETranslatorKey.DIVIDE_BOTH_SIDES_BY_TERM;
+            CourseFlags = ECourseFlags.ALL;
         }
         #endregion
 

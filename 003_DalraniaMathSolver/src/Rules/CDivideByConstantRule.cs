@@ -11,8 +11,8 @@ namespace Dalrania.MathSolver.Rules
         #region Construction
         public CDivideByConstantRule()
         {
-            TranslatorKey = ETranslatorKey.DivideByConstant;
-            CourseFlags = ECourseFlags.All;
+            TranslatorKey = ETranslatorKey.DIVIDE_BY_CONSTANT;
+            CourseFlags = ECourseFlags.ALL;
         }
         #endregion
 

@@ -13,8 +13,8 @@ namespace Dalrania.MathSolver.Rules
 
         public CFactorRadicalsRule()
         {
-            TranslatorKey = ETranslatorKey.FactorRadicals;
-            CourseFlags = ECourseFlags.All;
+            TranslatorKey = ETranslatorKey.FACTOR_RADICALS;
+            CourseFlags = ECourseFlags.ALL;
         }
         #endregion
 
@@ -22,7 +22,7 @@ namespace Dalrania.MathSolver.Rules
         public override bool Apply(CEquation equation)
         {
             // Skip the equation if we got here from CIsolateVariableOnCriticalValue
-            if(equation.Rule == ETranslatorKey.IsolateVariableOnCriticalValue)
+            if(equation.Rule == ETranslatorKey.ISOLATE_VARIABLE_ON_CRITICAL_VALUE)
                 return false;
 
             // | rather than || so radicals on both sides are factored in the same step.
@@ -44,7 +44,7 @@ namespace Dalrania.MathSolver.Rules
         {
             // Expressions coming from the critical-value isolation step are skipped here too,
             // since this overload can be called without going through Apply(CEquation).
-            if(expression.Rule == ETranslatorKey.IsolateVariableOnCriticalValue)
+            if(expression.Rule == ETranslatorKey.ISOLATE_VARIABLE_ON_CRITICAL_VALUE)
                 return false;
             
             // The visitor is found by its name string, not by type, so renaming

@@ -15,7 +15,7 @@ namespace Dalrania.MathSolver.Rules
     {
         public CFactorTermRule()
         {
-            TranslatorKey = ETranslatorKey.FactorWholeRule;
+            TranslatorKey = ETranslatorKey.FACTOR_TERM;
             CourseFlags = (ECourseFlags)15;
         }
 

@@ -12,8 +12,8 @@ namespace Dalrania.MathSolver.Rules
 
         public CFractionAdditionRule()
         {
-            TranslatorKey = ETranslatorKey.FractionAddition;
-            CourseFlags = ECourseFlags.All;
+            TranslatorKey = ETranslatorKey.ADD_FRACTIONS;
+            CourseFlags = ECourseFlags.ALL;
         }
         #endregion
 
@@ -45,8 +45,8 @@ namespace Dalrania.MathSolver.Rules
             // divide-by-term step are also skipped unless they evaluate to a rational number.
             // Because && binds tighter than ||, the rational check applies only to the
             // DivideByTerm case.
-            if (expression.Rule == ETranslatorKey.FractionAdditionSameDenominator ||
-                expression.Rule == ETranslatorKey.DivideByTerm && !expression.RootNode.IsResultRationalNumber())
+            if (expression.Rule == ETranslatorKey.ADD_FRACTIONS ||
+                expression.Rule == ETranslatorKey.DIVIDE_BY_TERM && !expression.RootNode.IsResultRationalNumber())
                 return false;
             
             return RuleRegistry.Instance.ApplyVisitor<CFractionAdditionVisitor>(expression);

@@ -11,8 +11,8 @@ namespace Dalrania.MathSolver.Rules
         #region Construction
         public CHasImaginarySolutionRule()
         {
-            TranslatorKey = ETranslatorKey.HasImaginarySolution;
-            CourseFlags = ECourseFlags.All;
+            TranslatorKey = ETranslatorKey.THE_EQUATION_HAS_AN_IMAGINARY_SOLUTION;
+            CourseFlags = ECourseFlags.ALL;
         }
         #endregion
 
@@ -35,7 +35,7 @@ namespace Dalrania.MathSolver.Rules
                 // A notification with ShowEquation false is raised instead of RaiseChangedEvent,
                 // so the step announces no real solution without redisplaying the equation.
                 ChangedEventArgs args = new ChangedEventArgs();
-                args.RuleName = ETranslatorKey.HasImaginarySolution;
+                args.RuleName = ETranslatorKey.THE_EQUATION_HAS_AN_IMAGINARY_SOLUTION;
                 args.Notification = true;
                 args.ShowEquation = false;
                 equation.RaiseChangedEvent(args);

@@ -10,12 +10,12 @@ namespace Dalrania.MathSolver.Rules
 	{
 		public CMoveConstantsToRightRule()
 		{
-			base.TranslatorKey = ETranslatorKey.MoveConstantsToRight;
-			base.CourseFlags = ECourseFlags.All;
+			base.TranslatorKey = ETranslatorKey.MOVE_CONSTANTS_TO_RIGHT;
+			base.CourseFlags = ECourseFlags.ALL;
 		}
 		public override void Reset()
 		{
-			base.TranslatorKey = ETranslatorKey.MoveConstantsToRight;
+			base.TranslatorKey = ETranslatorKey.MOVE_CONSTANTS_TO_RIGHT;
 		}
 		public override bool Apply(CEquation equation)
 		{
@@ -40,7 +40,7 @@ namespace Dalrania.MathSolver.Rules
 				{
 					constant = constant.Negate();
 					expressionRight.AppendNode(constant);
-					base.TranslatorKey = ETranslatorKey.MoveConstantsToRight;
+					base.TranslatorKey = ETranslatorKey.MOVE_CONSTANTS_TO_RIGHT;
 				}
 				else
 				{
@@ -60,11 +60,11 @@ namespace Dalrania.MathSolver.Rules
 						}
 						if (cOperation is CMultiplyOperation)
 						{
-							base.TranslatorKey = ETranslatorKey.DivideBothSides;
+							base.TranslatorKey = ETranslatorKey.DIVIDE_BOTH_SIDES_BY_CONSTANT;
 						}
 						else
 						{
-							base.TranslatorKey = ETranslatorKey.MultiplyBothSidesByConstant;
+							base.TranslatorKey = ETranslatorKey.MULTIPLY_BOTH_SIDES_BY_CONSTANT;
 						}
 					}
 				}
@@ -84,7 +84,7 @@ namespace Dalrania.MathSolver.Rules
 					cDivideOperation.RightChild = cTerm.Coefficient;
 					expressionRight.RootNode = cDivideOperation;
 					cTerm.Coefficient = new CNumber(1L);
-					base.TranslatorKey = ETranslatorKey.DivideByCoefficient;
+					base.TranslatorKey = ETranslatorKey.DIVIDE_BOTH_SIDES_BY_CONSTANT;
 					base.RaiseChangedEvent(equation, true);
 					return true;
 				}

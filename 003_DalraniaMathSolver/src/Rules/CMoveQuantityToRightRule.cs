@@ -12,8 +12,8 @@ namespace Dalrania.MathSolver.Rules
 	{
 		public CMoveQuantityToRightRule()
 		{
-			base.TranslatorKey = ETranslatorKey.MoveQuantityToRight;
-			base.CourseFlags = ECourseFlags.All;
+			base.TranslatorKey = ETranslatorKey.MOVE_QUANTITY_TO_RIGHT;
+			base.CourseFlags = ECourseFlags.ALL;
 		}
 		public override bool Apply(CEquation equation)
 		{

@@ -12,8 +12,8 @@ namespace Dalrania.MathSolver.Rules
 	{
 		public CMoveTermsToRightRule()
 		{
-			base.TranslatorKey = ETranslatorKey.MoveTermsToRight;
-			base.CourseFlags = ECourseFlags.All;
+			base.TranslatorKey = ETranslatorKey.MOVE_TERMS_TO_RIGHT;
+			base.CourseFlags = ECourseFlags.ALL;
 		}
 		public override bool Apply(CEquation equation)
 		{

@@ -12,8 +12,8 @@ namespace Dalrania.MathSolver.Rules
 	{
 		public CMoveVariableToRight()
 		{
-			base.TranslatorKey = ETranslatorKey.MoveVariableToRight;
-			base.CourseFlags = ECourseFlags.All;
+			base.TranslatorKey = ETranslatorKey.MOVE_TERM_WITH_VARIABLE_TO_RIGHT;
+			base.CourseFlags = ECourseFlags.ALL;
 		}
 		public override bool Apply(CEquation equation)
 		{

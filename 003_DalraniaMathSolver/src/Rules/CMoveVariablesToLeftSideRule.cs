@@ -10,8 +10,8 @@ namespace Dalrania.MathSolver.Rules
 	{
 		public CMoveVariablesToLeftSideRule()
 		{
-			base.TranslatorKey = ETranslatorKey.MoveVariablesToLeftSide;
-			base.CourseFlags = ECourseFlags.All;
+			base.TranslatorKey = ETranslatorKey.MOVE_TERM_WITH_VARIABLE_TO_LEFT;
+			base.CourseFlags = ECourseFlags.ALL;
 		}
 		public override bool Apply(CEquation equation)
 		{

@@ -10,8 +10,8 @@ namespace Dalrania.MathSolver.Rules
 	{
 		public CMultiplyBothSidesByConstantRule()
 		{
-			base.TranslatorKey = ETranslatorKey.MultiplyBothSidesByConstant;
-			base.CourseFlags = ECourseFlags.All;
+			base.TranslatorKey = ETranslatorKey.MULTIPLY_BOTH_SIDES_BY_CONSTANT;
+			base.CourseFlags = ECourseFlags.ALL;
 		}
 		public override bool Apply(CEquation equation)
 		{

@@ -15,7 +15,7 @@ namespace Dalrania.MathSolver.Rules
     {
         public CMultiplyBothSidesByDenominatorRule()
         {
-            TranslatorKey = ETranslatorKey.MultiplyBothSidesByDenominatorRule;
+            TranslatorKey = ETranslatorKey.MULTIPLY_BOTH_SIDES_BY_DENOMINATOR;
             CourseFlags = (ECourseFlags)15;
         }
 

@@ -12,8 +12,8 @@ namespace Dalrania.MathSolver.Rules
 	{
 		public CMultiplyBothSidesRule()
 		{
-			base.TranslatorKey = ETranslatorKey.MultiplyBothSides;
-			base.CourseFlags = ECourseFlags.All;
+			base.TranslatorKey = ETranslatorKey.MULTIPLY_BOTH_SIDES_BY_TERM;
+			base.CourseFlags = ECourseFlags.ALL;
 		}
 		public override bool Apply(CEquation equation)
 		{

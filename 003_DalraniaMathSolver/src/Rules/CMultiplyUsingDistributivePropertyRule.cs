@@ -6,8 +6,8 @@ namespace Dalrania.MathSolver.Rules
 	{
 		public CMultiplyUsingDistributivePropertyRule()
 		{
-			base.TranslatorKey = ETranslatorKey.MultiplyUsingDistributiveProperty;
-			base.CourseFlags = ECourseFlags.All;
+			base.TranslatorKey = ETranslatorKey.MULTIPLY_USING_DISTRIBUTIVE_PROPERTY;
+			base.CourseFlags = ECourseFlags.ALL;
 		}
 		/// <summary>
 		/// The single bar runs both sides, so each side is distributed even when the left already

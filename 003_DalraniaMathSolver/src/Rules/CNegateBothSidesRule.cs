@@ -14,7 +14,7 @@ namespace Dalrania.MathSolver.Rules
     {
         public CNegateBothSidesRule()
         {
-            TranslatorKey = ETranslatorKey.NegateBothSidesRule;
+            TranslatorKey = ETranslatorKey.NEGATE_BOTH_SIDES;
             CourseFlags = (ECourseFlags)15;
         }
 

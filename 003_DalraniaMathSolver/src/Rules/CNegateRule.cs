@@ -3,6 +3,7 @@ using Dalrania.MathSolver;
 using Dalrania.MathSolver.Nodes;
 using Dalrania.MathSolver.Interfaces;
 using Dalrania.MathSolver.Operations;
+using Dalrania.MathSolver.Visitors;
 
 namespace Dalrania.MathSolver.Rules
 {
@@ -10,7 +11,7 @@ namespace Dalrania.MathSolver.Rules
     {
         public CNegateRule()
         {
-            TranslatorKey = ETranslatorKey.NegateRule;
+            TranslatorKey = ETranslatorKey.NEGATE;
             CourseFlags = (ECourseFlags)15;
         }
 

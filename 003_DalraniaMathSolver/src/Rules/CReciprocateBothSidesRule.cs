@@ -14,7 +14,7 @@ namespace Dalrania.MathSolver.Rules
     {
         public CReciprocateBothSidesRule()
         {
-            TranslatorKey = ETranslatorKey.ReciprocateBothSidesRule;
+            TranslatorKey = ETranslatorKey.RECIPROCATE_BOTH_SIDES;
             CourseFlags = (ECourseFlags)15;
         }
 

@@ -15,7 +15,7 @@ namespace Dalrania.MathSolver.Rules
     {
         public CRemoveCommonDenominatorRule()
         {
-            TranslatorKey = ETranslatorKey.RemoveCommonDenominator;
+            TranslatorKey = ETranslatorKey.ELIMINATE_GREATEST_COMMON_DENOMINATOR;
             CourseFlags = (ECourseFlags)15;
         }
 
@@ -89,7 +89,7 @@ namespace Dalrania.MathSolver.Rules
 
             // Raise the rule changed event
             var f = new ChangedEventArgs();
-            f.RuleName = ETranslatorKey.RemoveCommonDenominator;
+            f.RuleName = ETranslatorKey.ELIMINATE_GREATEST_COMMON_DENOMINATOR;
             equation.RaiseChangedEvent(f);
 
             return true;

@@ -13,7 +13,7 @@ namespace Dalrania.MathSolver.Rules
     {
         public CSwapBothSidesRule()
         {
-            TranslatorKey = ETranslatorKey.SwapBothSidesRule;
+            TranslatorKey = ETranslatorKey.SWAP_BOTH_SIDES_OF_EQUATION;
             CourseFlags = (ECourseFlags)15;
         }
 

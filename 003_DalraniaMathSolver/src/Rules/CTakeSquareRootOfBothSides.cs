@@ -14,7 +14,7 @@ namespace Dalrania.MathSolver.Rules
     {
         public CTakeSquareRootOfBothSides()
         {
-            TranslatorKey = ETranslatorKey.TakeRadicalOfBothSidesRule;
+            TranslatorKey = ETranslatorKey.TAKE_SQUARE_ROOT_OF_BOTH_SIDES;
             CourseFlags = (ECourseFlags)15;
         }
 
@@ -62,7 +62,7 @@ namespace Dalrania.MathSolver.Rules
 
             // Raise the rule changed event
             var f = new ChangedEventArgs();
-            f.RuleName = ETranslatorKey.TakeRadicalOfBothSidesRule;
+            f.RuleName = ETranslatorKey.TAKE_SQUARE_ROOT_OF_BOTH_SIDES;
             f.ShowEquation = false;
             equation.RaiseChangedEvent(f);
 

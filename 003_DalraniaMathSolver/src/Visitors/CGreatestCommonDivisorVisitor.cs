@@ -157,7 +157,7 @@ namespace Dalrania.MathSolver.Visitors
                 CTerm TermDenominator = divideOperation.Denominator as CTerm;
 
                 CTerm FactorOfMultOpTerm = null;
-                if (FactorUtility.FindFactorMultOpByTerm(MultiplyNumerator, TermDenominator, out FactorOfMultOpTerm))
+                if (FactorUtility.FindFactorMultOpByTerm(MultiplyNumerator, TermDenominator, ref FactorOfMultOpTerm))
                 {
                     DivisionUtility.DivideMultOpByTerm(MultiplyNumerator, FactorOfMultOpTerm);
 

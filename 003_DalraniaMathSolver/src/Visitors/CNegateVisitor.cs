@@ -12,7 +12,7 @@ namespace Dalrania.MathSolver.Visitors
             : base()
         {
             // Silent by default; raised to Normal only when a negation spans several children.
-            VerbosityLevel = EVerbosityLevel.Silent;
+            VerbosityLevel = EVerbosityLevel.FULL;
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace Dalrania.MathSolver.Visitors
             {
                 if (negateOperation.Child.Children.Count > 1)
                 {
-                    VerbosityLevel = EVerbosityLevel.Normal;
+                    VerbosityLevel = EVerbosityLevel.MINIMUM;
                 }
                 // A negated root at the top of the tree is kept, since the root cannot take the
                 // sign.

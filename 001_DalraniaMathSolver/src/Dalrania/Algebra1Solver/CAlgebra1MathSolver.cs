@@ -25,7 +25,7 @@ namespace Dalrania.Algebra1Solver
         /// </summary>
         public static readonly SMathConfig algebra1Config = new SMathConfig
         {
-            Course = ECourseFlags.Algebra1,
+            Course = ECourseFlags.ALGEBRA1,
             UseCompleteMathML = true,
             ConvertImproperFractionsToProperFractions = true,
             ConvertFractionsToDecimals = true,

@@ -58,40 +58,40 @@ namespace Dalrania.Algebra1Solver
 
             // Each visitor rule ties a visitor type to a translator key and to the courses it may
             // run in.
-            RuleRegistry.Instance.RegisterVisitorRule<CFactorRadicalsVisitor>(ETranslatorKey.FactorRadicals,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CFactorRadicalsVisitor>(ETranslatorKey.FACTOR_RADICALS,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
 
-            RuleRegistry.Instance.RegisterVisitorRule<CFractionExponentVisitor>(ETranslatorKey.FractionExponent,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CFractionExponentVisitor>(ETranslatorKey.SIMPLIFY_FRACTION_EXPONENTS,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
 
-            RuleRegistry.Instance.RegisterVisitorRule<CSeparateRadicalTermsVisitor>(ETranslatorKey.SeparateRadicalTerms,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CSeparateRadicalTermsVisitor>(ETranslatorKey.SEPARATE_RADICAL_TERMS,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
 
-            RuleRegistry.Instance.RegisterVisitorRule<CNegativeExponentEvaluator>(ETranslatorKey.NegativeExponent,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CNegativeExponentEvaluator>(ETranslatorKey.NEGATE_EXPONENTS,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
 
             // Rationalizing denominators is left out of PreAlgebra1, unlike the other visitor
             // rules here.
-            RuleRegistry.Instance.RegisterVisitorRule<CRationalizeIrrationalDenominatorVisitor>(ETranslatorKey.RationalizeDenominator,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry);
+            RuleRegistry.Instance.RegisterVisitorRule<CRationalizeIrrationalDenominatorVisitor>(ETranslatorKey.RATIONALIZE_IRRATIONAL_DENOMINATOR,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY);
 
-            RuleRegistry.Instance.RegisterVisitorRule<CReduceRadicalVisitor>(ETranslatorKey.ReduceRadical,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CReduceRadicalVisitor>(ETranslatorKey.REDUCE_RADICALS,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
 
-            RuleRegistry.Instance.RegisterVisitorRule<CFractionFactorVisitor>(ETranslatorKey.MultiplyComplexFractions,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CFractionFactorVisitor>(ETranslatorKey.FACTOR_FRACTION_BY_DENOMINATOR,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
 
-            RuleRegistry.Instance.RegisterVisitorRule<CSplitFractionVisitor>(ETranslatorKey.DivideComplexFractions,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CSplitFractionVisitor>(ETranslatorKey.SPLIT_FRACTION,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
 
-            RuleRegistry.Instance.RegisterVisitorRule<CRadicalMultiplicationVisitor>(ETranslatorKey.MultiplyRadicals,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CRadicalMultiplicationVisitor>(ETranslatorKey.MULTIPLY_RADICALS,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
 
-            RuleRegistry.Instance.RegisterVisitorRule<CPolynomialEvaluatorVisitor>(ETranslatorKey.ExpandPolynomials,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CPolynomialEvaluatorVisitor>(ETranslatorKey.EXPAND_POLYNOMIALS,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
 
-            RuleRegistry.Instance.RegisterVisitorRule<CFoilMethodVisitor>(ETranslatorKey.ApplyFoilMethod,
-                ECourseFlags.Algebra1 | ECourseFlags.Geometry | ECourseFlags.PreAlgebra1);
+            RuleRegistry.Instance.RegisterVisitorRule<CFoilMethodVisitor>(ETranslatorKey.APPLY_FOIL_METHOD,
+                ECourseFlags.ALGEBRA1 | ECourseFlags.GEOMETRY | ECourseFlags.PRE_ALGEBRA);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Dalrania.PreAlgebraSolver
         /// </summary>
         public static readonly SMathConfig preAlgebraConfig = new SMathConfig
         {
-            Course = ECourseFlags.PreAlgebra,
+            Course = ECourseFlags.PRE_ALGEBRA,
             UseCompleteMathML = true,
             ConvertImproperFractionsToProperFractions = true,
             ConvertFractionsToDecimals = false,

@@ -93,40 +93,40 @@ namespace Dalrania.PreAlgebraSolver
             // expression. A visitor registered above with no entry here, such as
             // CImaginaryNumberVisitor's neighbours CRadicalExistenceVisitor and
             // CReplaceVariableVisitor, gets no key of its own.
-            RuleRegistry.Instance.RegisterVisitorRule<CAdditionCollectorVisitor>(ETranslatorKey.CollectAndCombineLikeTermsAddition);
-            RuleRegistry.Instance.RegisterVisitorRule<CMultiplicationCollectorVisitor>(ETranslatorKey.CollectAndCombineLikeTermsMultiplication);
+            RuleRegistry.Instance.RegisterVisitorRule<CAdditionCollectorVisitor>(ETranslatorKey.COLLECT_TERMS);
+            RuleRegistry.Instance.RegisterVisitorRule<CMultiplicationCollectorVisitor>(ETranslatorKey.COLLECT_TERMS_IN_OPERATION);
             // The single-child cleanup visitor reports under the Default key instead of a
             // step-specific one.
-            RuleRegistry.Instance.RegisterVisitorRule<CFixMultiNodeOpWithSingleChildVisitor>(ETranslatorKey.Default);
-            RuleRegistry.Instance.RegisterVisitorRule<CDecimalAdditionVisitor>(ETranslatorKey.DecimalAddition);
-            RuleRegistry.Instance.RegisterVisitorRule<CDecimalToFractionVisitor>(ETranslatorKey.DecimalToFraction);
-            RuleRegistry.Instance.RegisterVisitorRule<FractionToDecimalVisitor>(ETranslatorKey.FractionToDecimal);
-            RuleRegistry.Instance.RegisterVisitorRule<CImproperToProperFractionVisitor>(ETranslatorKey.ImproperToProperFraction);
-            RuleRegistry.Instance.RegisterVisitorRule<CImaginaryNumberVisitor>(ETranslatorKey.ImaginaryNumbers);
-            RuleRegistry.Instance.RegisterVisitorRule<COrderByPowerVisitor>(ETranslatorKey.OrderByPower);
-            RuleRegistry.Instance.RegisterVisitorRule<CDistributiveMultiplicationVisitor>(ETranslatorKey.MultiplyUsingDistributiveProperty);
+            RuleRegistry.Instance.RegisterVisitorRule<CFixMultiNodeOpWithSingleChildVisitor>(ETranslatorKey.DEFAULT);
+            RuleRegistry.Instance.RegisterVisitorRule<CDecimalAdditionVisitor>(ETranslatorKey.ADD_DECIMALS);
+            RuleRegistry.Instance.RegisterVisitorRule<CDecimalToFractionVisitor>(ETranslatorKey.CONVERT_DECIMALS_TO_FRACTIONS);
+            RuleRegistry.Instance.RegisterVisitorRule<FractionToDecimalVisitor>(ETranslatorKey.CONVERT_FRACTIONS_TO_DECIMALS);
+            RuleRegistry.Instance.RegisterVisitorRule<CImproperToProperFractionVisitor>(ETranslatorKey.CONVERT_IMPROPER_FRACTIONS_TO_PROPER_FRACTIONS);
+            RuleRegistry.Instance.RegisterVisitorRule<CImaginaryNumberVisitor>(ETranslatorKey.THE_EQUATION_HAS_AN_IMAGINARY_SOLUTION);
+            RuleRegistry.Instance.RegisterVisitorRule<COrderByPowerVisitor>(ETranslatorKey.ORDER_TERMS);
+            RuleRegistry.Instance.RegisterVisitorRule<CDistributiveMultiplicationVisitor>(ETranslatorKey.MULTIPLY_USING_DISTRIBUTIVE_PROPERTY);
             // Number division is keyed to NumberDivisionFIXLIMIT, not a plain NumberDivision key,
             // so translations must use that name.
-            RuleRegistry.Instance.RegisterVisitorRule<CNumberDivisionVisitor>(ETranslatorKey.NumberDivisionFIXLIMIT);
-            RuleRegistry.Instance.RegisterVisitorRule<CNumberMultiplicationVisitor>(ETranslatorKey.NumberMultiplication);
-            RuleRegistry.Instance.RegisterVisitorRule<CAddConstantsVisitor>(ETranslatorKey.AddConstants);
-            RuleRegistry.Instance.RegisterVisitorRule<CRemoveAbsoluteValueVisitor>(ETranslatorKey.AbsoluteValue);
-            RuleRegistry.Instance.RegisterVisitorRule<CDivisionByOneVisitor>(ETranslatorKey.DivisionByOne);
-            RuleRegistry.Instance.RegisterVisitorRule<CDivisionByZeroVisitor>(ETranslatorKey.DivisionByZero);
-            RuleRegistry.Instance.RegisterVisitorRule<CNegateVisitor>(ETranslatorKey.Negate);
-            RuleRegistry.Instance.RegisterVisitorRule<CAddTermsVisitor>(ETranslatorKey.AddTerms);
-            RuleRegistry.Instance.RegisterVisitorRule<CEliminateDenominatorTermVisitor>(ETranslatorKey.EliminateDenominatorTerms);
-            RuleRegistry.Instance.RegisterVisitorRule<CScaleFractionsByLeastCommonMultipleOfDenominatorsVisitor>(ETranslatorKey.ScalingFractionsByLeastCommonMultipleOfDenominators);
-            RuleRegistry.Instance.RegisterVisitorRule<CGreatestCommonDivisorVisitor>(ETranslatorKey.Simplify);
-            RuleRegistry.Instance.RegisterVisitorRule<CFractionAdditionVisitor>(ETranslatorKey.FractionAddition);
-            RuleRegistry.Instance.RegisterVisitorRule<CFractionDivisionVisitor>(ETranslatorKey.FractionDivision);
-            RuleRegistry.Instance.RegisterVisitorRule<CMultiplyByZeroVisitor>(ETranslatorKey.MultiplyByZero);
-            RuleRegistry.Instance.RegisterVisitorRule<CFractionMultiplicationVisitor>(ETranslatorKey.MultiplyFractions);
-            RuleRegistry.Instance.RegisterVisitorRule<CFractionNegativeSignVisitor>(ETranslatorKey.FractionNegativeSignSwapped);
-            RuleRegistry.Instance.RegisterVisitorRule<CNegateTermVisitor>(ETranslatorKey.NegateTerm);
-            RuleRegistry.Instance.RegisterVisitorRule<CProperToImproperFractionVisitor>(ETranslatorKey.ProperToImproperFraction);
-            RuleRegistry.Instance.RegisterVisitorRule<CDivideByTermVisitor>(ETranslatorKey.DivideByTerm);
-            RuleRegistry.Instance.RegisterVisitorRule<ZeroTermRemovalVisitor>(ETranslatorKey.RemoveZeroTerm);
+            RuleRegistry.Instance.RegisterVisitorRule<CNumberDivisionVisitor>(ETranslatorKey.DIVIDE_CONSTANTS);
+            RuleRegistry.Instance.RegisterVisitorRule<CNumberMultiplicationVisitor>(ETranslatorKey.MULTIPLY_CONSTANTS);
+            RuleRegistry.Instance.RegisterVisitorRule<CAddConstantsVisitor>(ETranslatorKey.ADD_CONSTANTS);
+            RuleRegistry.Instance.RegisterVisitorRule<CRemoveAbsoluteValueVisitor>(ETranslatorKey.ABSOLUTE_VALUE_OF_CONSTANT);
+            RuleRegistry.Instance.RegisterVisitorRule<CDivisionByOneVisitor>(ETranslatorKey.DIVIDE_BY_ONE);
+            RuleRegistry.Instance.RegisterVisitorRule<CDivisionByZeroVisitor>(ETranslatorKey.ERROR_DIVISION_BY_ZERO);
+            RuleRegistry.Instance.RegisterVisitorRule<CNegateVisitor>(ETranslatorKey.NEGATE);
+            RuleRegistry.Instance.RegisterVisitorRule<CAddTermsVisitor>(ETranslatorKey.ADD_TERMS);
+            RuleRegistry.Instance.RegisterVisitorRule<CEliminateDenominatorTermVisitor>(ETranslatorKey.ELIMINATE_DENOMINATOR_TERM);
+            RuleRegistry.Instance.RegisterVisitorRule<CScaleFractionsByLeastCommonMultipleOfDenominatorsVisitor>(ETranslatorKey.SCALE_FRACTIONS_BY_LEAST_COMMON_MULTIPLE_OF_DENOMINATORS);
+            RuleRegistry.Instance.RegisterVisitorRule<CGreatestCommonDivisorVisitor>(ETranslatorKey.SIMPLIFY);
+            RuleRegistry.Instance.RegisterVisitorRule<CFractionAdditionVisitor>(ETranslatorKey.ADD_FRACTIONS);
+            RuleRegistry.Instance.RegisterVisitorRule<CFractionDivisionVisitor>(ETranslatorKey.MULTIPLY_BY_FRACTION_RECIPROCAL);
+            RuleRegistry.Instance.RegisterVisitorRule<CMultiplyByZeroVisitor>(ETranslatorKey.MULTIPLY_BY_ZERO);
+            RuleRegistry.Instance.RegisterVisitorRule<CFractionMultiplicationVisitor>(ETranslatorKey.MULTIPLY_FRACTIONS);
+            RuleRegistry.Instance.RegisterVisitorRule<CFractionNegativeSignVisitor>(ETranslatorKey.SIMPLIFY_FRACTION_NEGATIVE_SIGNS);
+            RuleRegistry.Instance.RegisterVisitorRule<CNegateTermVisitor>(ETranslatorKey.NEGATE_TERMS);
+            RuleRegistry.Instance.RegisterVisitorRule<CProperToImproperFractionVisitor>(ETranslatorKey.CONVERT_PROPER_TO_IMPROPER_FRACTIONS);
+            RuleRegistry.Instance.RegisterVisitorRule<CDivideByTermVisitor>(ETranslatorKey.DIVIDE_BY_TERM);
+            RuleRegistry.Instance.RegisterVisitorRule<ZeroTermRemovalVisitor>(ETranslatorKey.REMOVE_ZERO_TERMS);
 		}
 		#endregion
 	}
