@@ -282,7 +282,7 @@ namespace Dalrania.MathSolver {
         }
 
         public void SaveToHTML(string sFile) {
-
+            _Document.Save(sFile);
         }
     }
 }
