@@ -110,8 +110,9 @@ namespace Dalrania.MathSolver.Operations
             builder.Append("-");
             if (Child != null)
             {
-                // A child with a leading minus is parenthesised, giving "-(-x)" rather than "--x".
-                if (Child.IsSignPositive())
+                // A child with a leading minus is parenthesised, giving "-(-x)" rather than "--x",
+                // and so is a sum, giving "-(a+b)" rather than "-a+b".
+                if (Child.IsSignPositive() && !(Child is CAddOperation))
                 {
                     Child.BuildDisplayString(ref builder);
                 }

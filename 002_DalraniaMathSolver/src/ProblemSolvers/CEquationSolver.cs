@@ -256,6 +256,15 @@ namespace Dalrania.MathSolver.ProblemSolvers
 				return "";
 			}
 
+			// Candidate answers count only if they satisfy the original equation, as in
+			// OutputHtmlResults.
+			if (this.Equation.HasCandidateAnswers &&
+				(this.Equation.ExpressionRightBeforeConversionToDecimals == null ||
+				!this.IsSolution(this._OriginalEquation, this.Equation.ExpressionRightBeforeConversionToDecimals.RootNode)))
+			{
+				return "";
+			}
+
 			return this.Equation.ExpressionRight.BuildDisplayString();
 		}
 
@@ -473,6 +482,9 @@ namespace Dalrania.MathSolver.ProblemSolvers
 
 		public override void PrintProblem(bool bShowHeader = true)
 		{
+			if (this.Equation == null)
+				return;
+
 			if (bShowHeader)
 			{
 				this._Writer.AppendEquation(this.Equation, -1, ETranslatorKey.EQUATION_TO_SOLVE, "h2");
@@ -550,7 +562,7 @@ namespace Dalrania.MathSolver.ProblemSolvers
 
 			// With no variable to solve for left, the equation is a plain statement. It either
 			// proves all real numbers, gives no solution, or is an inequality that
-			// CInequalityNoSolutionRule may still rewrite.
+			// CInequalityNoSolutionRule decides.
 			if (!equation.HasSolution())
 			{
 				RuleRegistry.Instance.ApplyVisitor("ZeroTermRemovalVisitor", equation);
@@ -584,7 +596,9 @@ namespace Dalrania.MathSolver.ProblemSolvers
 							return false;
 						}
 
-						return true;
+						// The remaining statement holds, so every value of the variable does.
+						this.SolutionIsAllRealNumbers = true;
+						return false;
 					}
 				}
 				else if (equation.RelationIsTrue())

@@ -52,7 +52,7 @@ namespace Dalrania.MathSolver.Visitors
 			{
 				for (int j = i + 1; j < addOperation.Children.Count; j++)
 				{
-					if (addOperation.Children[i].IsNumber() && addOperation.Children[j] is CDivideOperation)
+					if (addOperation.Children[i].IsNumber() && !(addOperation.Children[i] is CDecimal) && addOperation.Children[j] is CDivideOperation)
 					{
 						CDivideOperation result2 = null;
 						// A child that is a CNumber is not a CTerm, so a fresh term carrying its
@@ -76,7 +76,7 @@ namespace Dalrania.MathSolver.Visitors
 							break;
 						}
 					}
-					else if (addOperation.Children[i] is CDivideOperation && addOperation.Children[j].IsNumber())
+					else if (addOperation.Children[i] is CDivideOperation && addOperation.Children[j].IsNumber() && !(addOperation.Children[j] is CDecimal))
 					{
 						CDivideOperation result2 = null;
 						CTerm term1 = (addOperation.Children[j] as CTerm);

@@ -16,6 +16,11 @@ namespace Dalrania.MathSolver.Visitors
 
         public override CNode Visit(CAbsValueOperation absValueOperation)
         {
+            if (absValueOperation.Child is CDecimal)
+            {
+                Changed = true;
+                return absValueOperation.Child.IsSignPositive() ? absValueOperation.Child : absValueOperation.Child.Negate();
+            }
             if (absValueOperation.Child.IsNumber())
             {
                 CNumber Numerator = absValueOperation.Child as CNumber;

@@ -1,0 +1,94 @@
+using Xunit;
+
+namespace Dalrania.MathSolver.Tests
+{
+    /// <summary>
+    /// Equations, inequations and systems solved end to end by the Algebra 1 solver.
+    /// </summary>
+    public class EquationTests
+    {
+        [Theory]
+        [InlineData("2x=1", "0.5")]
+        [InlineData("x/2+x/3=5", "6")]
+        [InlineData("2(x-1)=3(x+1)", "-5")]
+        public void LinearEquations(string sProblem, string sResult)
+        {
+            Assert.Equal(sResult, Solve.Algebra1(sProblem).GetResult());
+        }
+
+        [Theory]
+        [InlineData("x^2-5x+6=0", "2,3")]
+        [InlineData("x^2=9", "3,-3")]
+        [InlineData("x^2-(x+2)=0", "-1,2")]
+        public void QuadraticEquationsGiveBothRoots(string sProblem, string sResult)
+        {
+            Assert.Equal(sResult, Solve.Algebra1(sProblem).GetResult());
+        }
+
+        [Fact]
+        public void AbsoluteValueEquationForks()
+        {
+            Assert.Equal("8,-2", Solve.Algebra1("|x-3|=5").GetResult());
+        }
+
+        [Fact]
+        public void RadicalEquationChecksItsCandidate()
+        {
+            Assert.Equal("9", Solve.Algebra1("x^(1/2)=3").GetResult());
+            CMathSolver solver = Solve.Algebra1("x^(1/2)=-3");
+            Assert.Equal("", solver.GetResult());
+            Assert.Contains("There is no solution to this problem.", solver.GetHtmlSolution());
+        }
+
+        [Fact]
+        public void ImaginarySolutionIsReported()
+        {
+            CMathSolver solver = Solve.Algebra1("x^2+1=0");
+            Assert.Equal("", solver.GetResult());
+            Assert.Contains("The equation has an imaginary solution!", solver.GetHtmlSolution());
+        }
+
+        [Fact]
+        public void IdentityAndContradiction()
+        {
+            Assert.Equal("*", Solve.Algebra1("x+1=x+1").GetResult());
+            CMathSolver solver = Solve.Algebra1("x=x+1");
+            Assert.Equal("", solver.GetResult());
+            Assert.Contains("There is no solution to this problem.", solver.GetHtmlSolution());
+        }
+
+        [Theory]
+        [InlineData("2x+1<7", "x<3")]
+        [InlineData("-2x>4", "x<-2")]
+        [InlineData("x<x+5", "*")]
+        [InlineData("2x<=2x", "*")]
+        [InlineData("2x<2x", "")]
+        public void Inequations(string sProblem, string sResult)
+        {
+            Assert.Equal(sResult, Solve.Algebra1(sProblem).GetResult());
+        }
+
+        [Theory]
+        [InlineData("x+y=3;x-y=1")]
+        [InlineData("2x+3y=7;x-y=1")]
+        public void SystemsOfEquations(string sProblem)
+        {
+            Assert.Equal("x=2,y=1", Solve.Algebra1(sProblem).GetResult());
+        }
+
+        [Theory]
+        [InlineData("|-0.5|", "0.5")]
+        [InlineData("1.5+1/2", "2")]
+        public void DecimalsBesideAbsoluteValuesAndFractions(string sProblem, string sResult)
+        {
+            Assert.Equal(sResult, Solve.Algebra1(sProblem).GetResult());
+        }
+
+        [Fact]
+        public void NegatedSumDisplaysWithParentheses()
+        {
+            CExpression expression = new CExpressionBuilder().BuildExpression("x-(x+2)");
+            Assert.Equal("x+-(x+2)", expression.BuildDisplayString());
+        }
+    }
+}
