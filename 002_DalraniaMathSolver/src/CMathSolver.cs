@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using Dalrania.MathSolver.Nodes;
 using Dalrania.MathSolver.ProblemSolvers;
+using Dalrania.MathSolver.Rules;
 using Dalrania.MathSolver.Visitors;
 
 namespace Dalrania.MathSolver {
@@ -91,7 +92,7 @@ namespace Dalrania.MathSolver {
         }
 
         public void RegisterMathSolverRules() {
-         
+            RuleRegistry.Instance.Register(new CMultiplyBothSidesByMatrixInverseRule());
         }
 
         public void RegisterMathSolverVisitors() {     
@@ -99,6 +100,16 @@ namespace Dalrania.MathSolver {
             VisitorRegistry.Instance.Register(new CVariableExistenceVisitor());
             VisitorRegistry.Instance.Register(new CVariableCollectionVisitor());
             VisitorRegistry.Instance.Register(new CExponentEvaluatorVisitor());
+            VisitorRegistry.Instance.Register(new CAddMatricesVisitor());
+            VisitorRegistry.Instance.Register(new CCalculateMatrixDeterminantVisitor());
+            VisitorRegistry.Instance.Register(new CDivideMatrixByTermVisitor());
+            VisitorRegistry.Instance.Register(new CMultiplyMatrixByMatrixVisitor());
+            VisitorRegistry.Instance.Register(new CMultiplyMatrixByTermVisitor());
+            RuleRegistry.Instance.RegisterVisitorRule<CAddMatricesVisitor>(ETranslatorKey.ADD_MATRICES);
+            RuleRegistry.Instance.RegisterVisitorRule<CCalculateMatrixDeterminantVisitor>(ETranslatorKey.CALCULATE_MATRIX_DETERMINANT);
+            RuleRegistry.Instance.RegisterVisitorRule<CDivideMatrixByTermVisitor>(ETranslatorKey.DIVIDE_MATRIX_BY_TERM);
+            RuleRegistry.Instance.RegisterVisitorRule<CMultiplyMatrixByMatrixVisitor>(ETranslatorKey.MULTIPLY_MATRICES);
+            RuleRegistry.Instance.RegisterVisitorRule<CMultiplyMatrixByTermVisitor>(ETranslatorKey.MULTIPLY_MATRIX_BY_TERM);
         }
 
         public void SetUnresolvedEquationsPath(string sUnresolvedEquationsPath) {
