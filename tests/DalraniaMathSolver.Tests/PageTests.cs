@@ -65,6 +65,7 @@ namespace Dalrania.MathSolver.Tests
         [InlineData("x==2", "Error: Too many equals signs!")]
         [InlineData("12/(2-2)", "Error: Divison by Zero")]
         [InlineData("2++", "Error: The expression is invalid!")]
+        [InlineData("(10v)^(1/2)=(12/(v))^(1/2)", "Error: Maximum number of steps reached!")]
         [InlineData("2=3", "<h3>false</h3>")]
         [InlineData("2+2=4", "<h3>true</h3>")]
         public void ErrorsAndStatementsAreShownOnThePage(string sProblem, string sText)

@@ -795,9 +795,9 @@ namespace Dalrania.MathSolver.ProblemSolvers
 					if (!this.Equation.InternalChangeOnly)
 					{
 						// _nStep is shared with the forked loops and is only advanced by the
-						// Changed handler. Equality is tested, not >=, so this limit fires only
-						// while the counter passes exactly 100.
-						if (this._nStep == 100)
+						// Changed handler, so a later fork starts at the count an earlier one
+						// reached.
+						if (this._nStep >= 100)
 						{
 							this._Writer.AppendError(ETranslatorKey.ERROR_MAXIMUM_NUMBER_OF_STEPS_REACHED);
 							break;
@@ -843,7 +843,7 @@ namespace Dalrania.MathSolver.ProblemSolvers
 						// solver will error infinitely, so need this exit condition
 						if (!forkedEquation.InternalChangeOnly)
 						{
-							if (_nStep == 100)
+							if (_nStep >= 100)
 							{
 								this._Writer.AppendError(ETranslatorKey.ERROR_MAXIMUM_NUMBER_OF_STEPS_REACHED);
 								break;

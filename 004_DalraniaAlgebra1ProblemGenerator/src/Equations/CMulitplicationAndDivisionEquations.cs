@@ -76,18 +76,17 @@ namespace Dalrania.Algebra1.ProblemGenerators.Equations
 
         public override CEquation GenerateEasy()
         {
-            // Bounds start at 0, so zero can be drawn for numerator or denominator.
-            return GenerateEquation(0, 10, false);
+            return GenerateEquation(1, 10, false);
         }
 
         public override CEquation GenerateMedium()
         {
-            return GenerateEquation(0, 20, true);
+            return GenerateEquation(1, 20, true);
         }
 
         public override CEquation GenerateHard()
         {
-            return GenerateEquation(0, 100, true);
+            return GenerateEquation(1, 100, true);
         }
     }
 }

@@ -37,9 +37,8 @@ namespace Dalrania.Algebra1.ProblemGenerators.Fundamentals
             GenerateMultOrDiv();
             CNumber a = GenerateNumber(true, nMin, nMax);
             CVariable variable = GenerateVariable();
-            // Draws 0, 1 or 2; branches 0 and 1 build the same shape, and 2 appends nothing,
-            // leaving an empty sum.
-            int num = _Random.Next(3);
+            // Draws 0 or 1; both branches build the same shape.
+            int num = _Random.Next(2);
             tree = add;
 
             if (bIncludeVariable)
