@@ -25,10 +25,12 @@ namespace Dalrania.MathSolver.Tests
             Assert.Equal(sResult, Solve.Algebra1(sProblem).GetResult());
         }
 
-        [Fact]
-        public void AbsoluteValueEquationForks()
+        [Theory]
+        [InlineData("|x-3|=5", "8,-2")]
+        [InlineData("19*|w/20|=12", "12.63158,-12.63158")]
+        public void AbsoluteValueEquationForks(string sProblem, string sResult)
         {
-            Assert.Equal("8,-2", Solve.Algebra1("|x-3|=5").GetResult());
+            Assert.Equal(sResult, Solve.Algebra1(sProblem).GetResult());
         }
 
         [Fact]
@@ -38,6 +40,16 @@ namespace Dalrania.MathSolver.Tests
             CMathSolver solver = Solve.Algebra1("x^(1/2)=-3");
             Assert.Equal("", solver.GetResult());
             Assert.Contains("There is no solution to this problem.", solver.GetHtmlSolution());
+        }
+
+        [Fact]
+        public void RadicalsAreNotSeparatedAndJoinedAgain()
+        {
+            Assert.Equal("0.2", Solve.Algebra1("(20y)^(1/2)=2").GetResult());
+            // The equation keeps sqrt(2x) whole on the right side as well as on the left.
+            CMathSolver solver = Solve.Algebra1("(x+5)^(1/2)=(2x)^(1/2)");
+            Assert.Equal("5", solver.GetResult());
+            Assert.DoesNotContain("Separate Radical Terms", solver.GetHtmlSolution());
         }
 
         [Fact]
@@ -69,11 +81,12 @@ namespace Dalrania.MathSolver.Tests
         }
 
         [Theory]
-        [InlineData("x+y=3;x-y=1")]
-        [InlineData("2x+3y=7;x-y=1")]
-        public void SystemsOfEquations(string sProblem)
+        [InlineData("x+y=3;x-y=1", "x=2,y=1")]
+        [InlineData("2x+3y=7;x-y=1", "x=2,y=1")]
+        [InlineData("2x+3y=12;x-y=1", "x=3,y=2")]
+        public void SystemsOfEquations(string sProblem, string sResult)
         {
-            Assert.Equal("x=2,y=1", Solve.Algebra1(sProblem).GetResult());
+            Assert.Equal(sResult, Solve.Algebra1(sProblem).GetResult());
         }
 
         [Theory]

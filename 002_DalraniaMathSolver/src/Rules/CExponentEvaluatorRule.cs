@@ -43,9 +43,15 @@ namespace Dalrania.MathSolver.Rules
 
         public override bool Apply(CEquation equation)
         {
+            // A nested simplification of the left side resets this shared rule with another
+            // config, so the right side is given the equation call's setting again.
+            bool bSimplifyTermWithVariable = Config.SimplifyTermWithVariable;
+            bool bLeftChanged = Apply(equation.ExpressionLeft);
+            Config.SimplifyTermWithVariable = bSimplifyTermWithVariable;
+
             // The non-short-circuit | makes sure both sides are always simplified, even when the
             // left side changes.
-            if (Apply(equation.ExpressionLeft) | Apply(equation.ExpressionRight))
+            if (bLeftChanged | Apply(equation.ExpressionRight))
             {
                 if (DisplayRule)
                 {

@@ -53,9 +53,10 @@ namespace Dalrania.MathSolver.Rules
 		public override bool Apply(CExpression expression)
 		{
             // Radical multiplication is on by default in this rule, unlike the visitor's own
-            // default of false.
+            // default of false. As in CMultiplyRadicalsRule, radicals just separated are not
+            // multiplied back.
             CMultiplyTermsVisitor cmVisitor = VisitorRegistry.Instance.GetVisitor<CMultiplyTermsVisitor>();
-            cmVisitor.MultiplyRadicals = Config.MultiplyRadicals;
+            cmVisitor.MultiplyRadicals = Config.MultiplyRadicals && expression.Rule != ETranslatorKey.SEPARATE_RADICAL_TERMS;
 
             expression.RootNode = expression.RootNode.Accept(cmVisitor);
 

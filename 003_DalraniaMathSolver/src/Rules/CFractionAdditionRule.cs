@@ -41,11 +41,11 @@ namespace Dalrania.MathSolver.Rules
         /// <returns>True if the rule was applied.</returns>
         public override bool Apply(CExpression expression)
         {
-            // Expressions already combined over a shared denominator are left alone. Results of a
+            // Fractions just split over a shared denominator are left alone. Results of a
             // divide-by-term step are also skipped unless they evaluate to a rational number.
             // Because && binds tighter than ||, the rational check applies only to the
             // DivideByTerm case.
-            if (expression.Rule == ETranslatorKey.ADD_FRACTIONS ||
+            if (expression.Rule == ETranslatorKey.SPLIT_FRACTION ||
                 expression.Rule == ETranslatorKey.DIVIDE_BY_TERM && !expression.RootNode.IsResultRationalNumber())
                 return false;
             

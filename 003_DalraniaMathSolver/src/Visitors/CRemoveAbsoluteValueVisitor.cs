@@ -21,6 +21,13 @@ namespace Dalrania.MathSolver.Visitors
                 Changed = true;
                 return absValueOperation.Child.IsSignPositive() ? absValueOperation.Child : absValueOperation.Child.Negate();
             }
+            // A quotient of two numbers, e.g. |-4/5| becomes 4/5.
+            CDivideOperation fraction = absValueOperation.Child as CDivideOperation;
+            if (fraction != null && fraction.Numerator.IsNumber() && fraction.Denominator.IsNumber())
+            {
+                Changed = true;
+                return fraction.IsResultPositive() ? fraction : fraction.Negate();
+            }
             if (absValueOperation.Child.IsNumber())
             {
                 CNumber Numerator = absValueOperation.Child as CNumber;
