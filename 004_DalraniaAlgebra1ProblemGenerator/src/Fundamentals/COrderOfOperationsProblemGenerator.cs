@@ -59,6 +59,12 @@ namespace Dalrania.Algebra1.ProblemGenerators.Fundamentals
             }
 
             FillOperations(root, bIncludeNegativeNumbers, nMin, nMax);
+
+            // A sum that divides must not be zero, as in 19/(-18+18): such a tree is drawn again.
+            if (multOrDiv is CDivideOperation && (multOrDiv as CDivideOperation).Denominator == add && add.Children.Sum(n => (n as CNumber).Value) == 0)
+            {
+                return GenerateTree(bIncludeNegativeNumbers, nMin, nMax);
+            }
             return root;
         }
 
