@@ -32,18 +32,18 @@ namespace Dalrania.MathSolver.Visitors
                     {
                         // The term at i sets the common factor. A bare radical is used as it is,
                         // and for a two-factor product the second factor is taken as the radical.
-                        // Any other term stops the search.
+                        // Any other term is passed over and the next one is tried.
                         if (addOperation.Children[j] is CRadicalOperation)
                             commonFactor = addOperation.Children[j];
                         else if (addOperation.Children[j] is CMultiplyOperation && addOperation.Children[j].Children.Count == 2)
                             commonFactor = addOperation.Children[j].Children[1].Clone();
                         else
-                            return addOperation;
+                            break;
                         indicesToRemove.Add(j);
                     }
                     else if (addOperation.Children[j] is CRadicalOperation && addOperation.Children[j].BuilderEquals(commonFactor))
                         indicesToRemove.Add(j);
-                    else if (addOperation.Children[j] is CMultiplyOperation && addOperation.Children[j].Children[1].BuilderEquals(commonFactor))
+                    else if (addOperation.Children[j] is CMultiplyOperation && addOperation.Children[j].Children.Count == 2 && addOperation.Children[j].Children[1].BuilderEquals(commonFactor))
                         indicesToRemove.Add(j);
                 }
                 // The search stops at the first factor shared by at least two terms. Otherwise the

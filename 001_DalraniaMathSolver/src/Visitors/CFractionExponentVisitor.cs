@@ -55,23 +55,29 @@ namespace Dalrania.MathSolver.Visitors
                     }
                     else if (c < 0)
                     {
-                        // A negative power in the numerator is moved below the bar. i is still
-                        // incremented, so the next numerator variable is examined.
+                        // A negative power in the numerator is moved below the bar as a positive
+                        // power, and j steps past it; the next numerator variable is then at i.
                         if (v1.Power < 0)
                         {
                             numerator.Variables.RemoveAt(i);
-                            denominator.Variables.Insert(j, v1);
+                            v1.Power = -v1.Power;
+                            denominator.Variables.Insert(j++, v1);
+                            Changed = true;
                         }
-                        i++;
+                        else
+                            i++;
                     }
                     else
                     {
                         if (v2.Power < 0)
                         {
-                            numerator.Variables.Insert(i, v2);
+                            v2.Power = -v2.Power;
+                            numerator.Variables.Insert(i++, v2);
                             denominator.Variables.RemoveAt(j);
+                            Changed = true;
                         }
-                        j++;
+                        else
+                            j++;
                     }
                 }
 

@@ -146,9 +146,9 @@ namespace Dalrania.MathSolver.Visitors
                     }
                 }
 
-                // A term of 1 or -1 is left out as a factor, e.g. sqrt(x+1)*sqrt(2) gives
+                // A term of 1 is left out as a factor, e.g. sqrt(x+1)*sqrt(2) gives
                 // sqrt(2*(x+1)), but sqrt(x+1)*sqrt(y+1) needs no leading term.
-                if (!radicalTerm.IsOneOrNegativeOne())
+                if (!radicalTerm.IsOne())
                 {
                     radicalMultiplier.Children.Insert(0, radicalTerm);
                 }

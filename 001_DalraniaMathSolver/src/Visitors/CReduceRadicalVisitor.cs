@@ -51,6 +51,8 @@ namespace Dalrania.MathSolver.Visitors
                             multiply.Append(new CNumber(i));
                             multiply.Append(exponentOp);
 
+                            this.Changed = true;
+                            multiply.SetDirtyRecursive(true);
                             return multiply;
                         }
                     }

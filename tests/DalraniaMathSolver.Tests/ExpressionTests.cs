@@ -1,0 +1,20 @@
+using Xunit;
+
+namespace Dalrania.MathSolver.Tests
+{
+    /// <summary>
+    /// Expressions simplified by the Algebra 1 solver keep their value, and take the steps they need.
+    /// </summary>
+    public class ExpressionTests
+    {
+        private const double VALUE = 1.7;
+
+        [Theory]
+        [InlineData("2*3^(1/2)+3*3^(1/2)*|x|")]
+        public void SimplifiedExpressionKeepsItsValue(string sProblem)
+        {
+            string sResult = Solve.Algebra1(sProblem).GetResult();
+            Assert.True(Evaluate.Close(Evaluate.Text(sProblem, VALUE), Evaluate.Text(sResult, VALUE)), sProblem + " gave " + sResult);
+        }
+    }
+}
