@@ -71,9 +71,8 @@ namespace Dalrania.MathSolver
                 char ch = sInequation[iStartIndex];
                 sSubString = sInequation.Substring(iPreviousIndex, iStartIndex - iPreviousIndex);
                 iPreviousIndex = iStartIndex + 1;
-                // Looks at the character after the sign to detect "<=" or ">="; a sign at the very
-                // end of the string makes this index out of range.
-                if (sInequation[iStartIndex + 1] == '=')
+                // Looks at the character after the sign, if there is one, to detect "<=" or ">=".
+                if (iStartIndex + 1 < sInequation.Length && sInequation[iStartIndex + 1] == '=')
                 {
                     if (ch == '<')
                         inequation.Relation = ERelation.LESS_THAN_OR_EQUAL_TO;

@@ -142,8 +142,8 @@ namespace Dalrania.MathSolver {
         }
 
         /// <summary>
-        /// Any exception during parsing is swallowed, so on failure the caller sees partial HTML or
-        /// none, and GetResult returns empty.
+        /// Any exception during parsing is caught and reported on the page as invalid input, and
+        /// GetResult returns empty.
         /// </summary>
         public virtual void AcceptInput(string sProblem, bool bGenerateFullPage, List<string> multiCharVariables) {
             try {
@@ -174,7 +174,11 @@ namespace Dalrania.MathSolver {
 
                 _ProblemSolver = CreateProblemSolver(sProblem);
                 _ProblemSolver.AcceptProblem(sProblem);
-            } catch {}
+            } catch {
+                // Input that could not be read is reported on the page and is not solved.
+                _ProblemSolver = null;
+                _Writer.AppendError(ETranslatorKey.ERROR_THE_INPUT_IS_INVALID);
+            }
         }
 
         private bool ContainsInvalidCharacters(string sEquation) {

@@ -60,9 +60,10 @@ namespace Dalrania.MathSolver {
             // Node is of type CVariable
 
             // Node is of type CSymbolicConstant
+            // A negated name is built like the name itself, so -π is a constant too.
             if(sType[0] == '-') {
                 sType = sType.Substring(1);
-                term.AddVariable(new CVariable(sType));
+                term = CreateNode(sType) as CTerm;
                 term.Coefficient.Negate();
             } else {
                 // π becomes a symbolic constant only when enabled. Otherwise it is treated as an

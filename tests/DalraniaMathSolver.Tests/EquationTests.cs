@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Dalrania.MathSolver.Tests
@@ -87,6 +89,20 @@ namespace Dalrania.MathSolver.Tests
         public void SystemsOfEquations(string sProblem, string sResult)
         {
             Assert.Equal(sResult, Solve.Algebra1(sProblem).GetResult());
+        }
+
+        /// <summary>
+        /// Algebra 1 keeps two equations, so the first system has three unknowns in two; the
+        /// second holds one without a variable. Each stops with what could be solved.
+        /// </summary>
+        [Theory]
+        [InlineData("x+y+z=6;x-y=0;y-z=1", "y=-z/2+3")]
+        [InlineData("2=2;x+y=3", "x=-y+3")]
+        public void SystemsThatCannotBeSolvedFurtherStop(string sProblem, string sEquation)
+        {
+            Task<CMathSolver> solving = Task.Run(() => Solve.Algebra1(sProblem));
+            Assert.True(solving.Wait(TimeSpan.FromSeconds(30)), sProblem + " did not stop");
+            Assert.Contains(sEquation, solving.Result.GetResult());
         }
 
         [Theory]

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Dalrania.Algebra1Solver;
 using Dalrania.MathSolver.Utilities;
 using Xunit;
@@ -49,6 +50,15 @@ namespace Dalrania.MathSolver.Tests
             Assert.DoesNotContain("xmlns", sHtml);
         }
 
+        [Theory]
+        [InlineData("x12^2+1", "<msubsup><mi>x</mi><mn>12</mn><mn>2</mn></msubsup>")]
+        [InlineData("-(-1*2*3)", "<mn>2</mn></mrow><mo>*</mo><mrow><mn>3</mn>")]
+        public void ProblemMathMLKeepsSubscriptsAndProductSigns(string sProblem, string sMathML)
+        {
+            string sHtml = Regex.Replace(Solve.Algebra1(sProblem).GetHtmlSolution(), " color=\"[^\"]*\"", "");
+            Assert.Contains(sMathML, sHtml.Split("</math>")[0]);
+        }
+
         [Fact]
         public void SaveToHtmlWritesThePage()
         {
@@ -65,6 +75,7 @@ namespace Dalrania.MathSolver.Tests
         [InlineData("x==2", "Error: Too many equals signs!")]
         [InlineData("12/(2-2)", "Error: Divison by Zero")]
         [InlineData("2++", "Error: The expression is invalid!")]
+        [InlineData("2x+1<", "Error: The equation is invalid!")]
         [InlineData("(10v)^(1/2)=(12/(v))^(1/2)", "Error: Maximum number of steps reached!")]
         [InlineData("2=3", "<h3>false</h3>")]
         [InlineData("2+2=4", "<h3>true</h3>")]

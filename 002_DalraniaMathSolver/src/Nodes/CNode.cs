@@ -86,12 +86,13 @@ namespace Dalrania.MathSolver.Nodes
         }
 
         /// <summary>
-        /// The variable argument is not passed to the visitor; the result depends only on the
-        /// registry's visitor state.
+        /// The variable is handed to the visitor, which looks for it by name in the whole
+        /// subtree.
         /// </summary>
         public virtual bool HasVariable(CVariable variable)
         {
             CVariableExistenceVisitor nodeVisitor = Dalrania.MathSolver.VisitorRegistry.Instance.GetVisitor<CVariableExistenceVisitor>();
+            nodeVisitor.Variable = variable;
             Accept(nodeVisitor);
             return nodeVisitor.Result;
         }
@@ -104,7 +105,7 @@ namespace Dalrania.MathSolver.Nodes
         {
             foreach(CNode child in Children)
             {
-                if (child.HasVariables())
+                if (child != null && child.HasVariables())
                     return true;
             }
             return false;
@@ -236,15 +237,15 @@ namespace Dalrania.MathSolver.Nodes
         }
 
         /// <summary>
-        /// Counts this node plus all descendants. Unlike the other walks, it does not skip null
-        /// children.
+        /// Counts this node plus all descendants, skipping null children.
         /// </summary>
         public int CountNodes()
         {
             int count = 1;
             foreach(CNode child in Children)
             {
-                count += child.CountNodes();
+                if (child != null)
+                    count += child.CountNodes();
             }
             return count;
         }

@@ -350,7 +350,7 @@ namespace Dalrania.MathSolver.Nodes
         public bool Pow(double exp)
         {
             double result = System.Math.Pow(Value, exp);
-            if (System.Math.Abs(System.Math.Round(result) - result) < 0.00001)
+            if (System.Math.Abs(result) < long.MaxValue && System.Math.Abs(System.Math.Round(result) - result) < 0.00001)
             {
                 // The 0.005 nudge moves the result away from zero before truncating, so 7.9999999
                 // becomes 8.
@@ -362,7 +362,8 @@ namespace Dalrania.MathSolver.Nodes
                 Number = Value.ToString();
                 return true;
             }
-            // A result that is not a whole number leaves the value unchanged.
+            // A result that is not a whole number, or does not fit in a long, leaves the value
+            // unchanged.
             return false;
         }
 

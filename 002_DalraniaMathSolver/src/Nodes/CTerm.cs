@@ -154,7 +154,8 @@ namespace Dalrania.MathSolver.Nodes
 			{
 				if(FactorVariable(term.Variables[x]))
 				{
-					term.Variables.RemoveAt(x);
+					// x steps back, so the variable that shifts into slot x is still factored.
+					term.Variables.RemoveAt(x--);
 					bRetVal = true;
 				}
 			}

@@ -115,8 +115,12 @@ namespace Dalrania.MathSolver.Nodes
 			{
 				var subscriptNode = doc.CreateElement("mn");
 				subscriptNode.InnerHtml = Subscript.ToString();
-				rootNode.AppendChild(subscriptNode);
+				// msubsup takes the subscript before the power, so it goes right after the name.
+				rootNode.InsertAfter(subscriptNode, node);
 			}
+			// A plain variable has no element of its own; the parent's colour is not touched.
+			if (outerNode == null)
+				return;
 			if (CMathSolver.Config.ColorStepChanges)
 			{
 				if (IsDirty)

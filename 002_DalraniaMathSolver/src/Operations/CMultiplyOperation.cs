@@ -155,9 +155,9 @@ namespace Dalrania.MathSolver.Operations
                     node.IsNumber() ||
                     node is COperation)
                 {
-                    // Once the leading -1 has been dropped, no "*" is written anywhere in this
-                    // product, so nothing dangles after a missing factor.
-                    if (!bSkipFirstNegativeSign)
+                    // Where the leading -1 has been dropped, no "*" is written after it, so
+                    // nothing dangles after a missing factor.
+                    if (!(bSkipFirstNegativeSign && i == 1))
                     {
                         HtmlAgilityPack.HtmlNode htmlTimesNode = doc.CreateElement("mo");
                         htmlTimesNode.InnerHtml = "*";
@@ -346,7 +346,7 @@ namespace Dalrania.MathSolver.Operations
             bool bResult = true;
             foreach (CNode child in Children)
             {
-                if (bResult != child.IsSignPositive())
+                if (!child.IsSignPositive())
                 {
                     bResult = !bResult;
                 }

@@ -861,7 +861,11 @@ namespace Dalrania.MathSolver.ProblemSolvers
 					this._Writer.AppendText("End of Equation " + (i + 1), "h3");
 				}
 			}
-			catch (Exception) { }
+			catch (Exception)
+			{
+				// The solving stopped part way, so the page says the problem was not solved.
+				this._Writer.AppendError(ETranslatorKey.OOPS_IT_LOOKS_LIKE_DID_NOT_SOLVE_THIS_PROBLEM_CORRECTLY);
+			}
 		}
 	}
 }

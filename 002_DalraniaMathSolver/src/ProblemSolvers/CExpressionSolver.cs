@@ -156,7 +156,7 @@ namespace Dalrania.MathSolver.ProblemSolvers
 
         /// <summary>
         /// Writes the steps and stops at 100 shown steps, more than 200 nodes, or a division by
-        /// zero. Any exception ends solving quietly with the steps written so far.
+        /// zero. Any exception ends solving with the steps written so far and no answer.
         /// </summary>
         public override void Solve(CVariable variable)
         {
@@ -271,6 +271,8 @@ namespace Dalrania.MathSolver.ProblemSolvers
             }
             catch (Exception )
             {
+                // A partly simplified expression is not an answer.
+                base.HasError = true;
                 return;
             }
         }

@@ -62,6 +62,9 @@ namespace Dalrania.MathSolver.ProblemSolvers
 
         public override string GetResult()
         {
+            // An invalid inequation is never solved, so there is no variable and no answer.
+            if (!Equation.IsValid)
+                return string.Empty;
             // With no variable to solve for, the answer is only whether the relation holds.
             if (CMathSolver.VariableToSolveFor.Name == "")
             {

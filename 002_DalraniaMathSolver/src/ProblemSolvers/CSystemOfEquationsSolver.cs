@@ -192,8 +192,8 @@ namespace Dalrania.MathSolver.ProblemSolvers
         }
 
         /// <summary>
-        /// A single equation is not treated as a system. Solving stops after 100 steps, on an "all
-        /// real numbers" result, or quietly on any exception.
+        /// A single equation is not treated as a system. Solving stops after 100 steps, after a
+        /// pass that takes no step, on an "all real numbers" result, or quietly on any exception.
         /// </summary>
         public override void Solve(CVariable variable)
         {
@@ -222,6 +222,9 @@ namespace Dalrania.MathSolver.ProblemSolvers
 
                 while (IsSolvingSystemOfEquations() && _nStep < 100)
                 {
+                    // A pass that takes no step leaves every equation as it was, and so would the
+                    // next one: the equations left cannot be solved any further.
+                    int nStepBefore = _EquationSolver.CurStep;
                     for (int i = 0; i < _SystemOfEquations.Equations.Count; i++)
                     {
 
@@ -370,12 +373,23 @@ namespace Dalrania.MathSolver.ProblemSolvers
                                 }
                             }
 
+                            // Also when no other equation held the variable, the handlers added by
+                            // SetupEquation are removed again.
+                            ClearEquationHandlers(equation);
+
                             if (SolutionIsAllRealNumbers)
                             {
                                 return;
                             }
                         }
+                        else
+                        {
+                            // An equation with no variable left has nothing more to solve.
+                            equation.IsSolvingEquation = false;
+                        }
                     }
+                    if (_EquationSolver.CurStep == nStepBefore)
+                        break;
                 }
             }
             catch (Exception )

@@ -47,13 +47,16 @@ namespace Dalrania.MathSolver.Rules
             // config, so the right side is given the equation call's setting again.
             bool bSimplifyTermWithVariable = Config.SimplifyTermWithVariable;
             bool bLeftChanged = Apply(equation.ExpressionLeft);
+            // A side whose change does not show turns DisplayRule off, so a shown change on the
+            // left is remembered before the right side is simplified.
+            bool bLeftShown = bLeftChanged && DisplayRule;
             Config.SimplifyTermWithVariable = bSimplifyTermWithVariable;
 
             // The non-short-circuit | makes sure both sides are always simplified, even when the
             // left side changes.
             if (bLeftChanged | Apply(equation.ExpressionRight))
             {
-                if (DisplayRule)
+                if (DisplayRule || bLeftShown)
                 {
                     RaiseChangedEvent(equation, true);
                 }
@@ -90,6 +93,7 @@ namespace Dalrania.MathSolver.Rules
 
             TranslatorKey = mmVisitor.TranslatorKey;
             expression.Rule = TranslatorKey;
+            DisplayRule = true;
 
             return true;
         }

@@ -166,8 +166,12 @@ namespace Dalrania.MathSolver.Utilities
                     }
                 }
 
-                // Factor the divisor out of the CTerm
+                // Factor the divisor out of the CTerm; when that removes the variable, the next one
+                // shifts into slot i and i steps back to try it.
+                int nVariables = term.Variables.Count;
                 DivisionUtility.DivideTermByTerm(term, commonDivisor);
+                if (term.Variables.Count < nVariables)
+                    i--;
 
                 // Done
                 bSuccess = true;
@@ -274,9 +278,10 @@ namespace Dalrania.MathSolver.Utilities
                     // Both parts are long values, so this is the integer part of the exponent. For
                     // 8/3 it gives 2.
                     CNumber newFrac = numCopy.DividedBy(den).Abs();
-                    // At most the whole part of the exponent is taken away. For x^(8/3) divided by
-                    // x^1 it is 1, and the numerator becomes 8 - 3 = 5, giving x^(5/3).
-                    long gcd = System.Math.Min(newFrac.Value, vExponentBase.Power);
+                    // At most the whole part of the exponent, and at most the term's power, is
+                    // taken away. For x^(8/3) divided by x^1 it is 1, and the numerator becomes
+                    // 8 - 3 = 5, giving x^(5/3).
+                    long gcd = System.Math.Min(newFrac.Value, vTerm.Power);
                     // The numerator is changed in place, which rewrites the exponent inside the
                     // radical.
                     num.Subtract(den.MultiplyBy(gcd));

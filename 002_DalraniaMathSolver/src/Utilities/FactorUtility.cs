@@ -194,9 +194,10 @@ namespace Dalrania.MathSolver.Utilities
                 else if (n is CTerm)
                 {
                     var term = n as CTerm;
-                    // The first non-whole-number term decides the result on its own, and no later
-                    // children are checked.
-                    return term.Coefficient.IsFactor(number);
+                    // A term counts like a whole number: its coefficient being divisible is
+                    // enough, and otherwise the later children are still checked.
+                    if (term.Coefficient.IsFactor(number))
+                        return true;
                 }
             }
 
@@ -365,9 +366,8 @@ namespace Dalrania.MathSolver.Utilities
                     CVariable termVariable = term.Variables[j];
                     if (termVariable.CompareTo(factorVariable) == 0)
                     {
-                        // The whole power of the term's variable is copied, not the smaller of the
-                        // two powers.
-                        factor.AddVariable(termVariable.Clone() as CVariable);
+                        // The smaller of the two powers is copied, so the factor divides both.
+                        factor.AddVariable((termVariable.Power < factorVariable.Power ? termVariable : factorVariable).Clone() as CVariable);
                         j++;
                         break; // Break inner for loop
                     }

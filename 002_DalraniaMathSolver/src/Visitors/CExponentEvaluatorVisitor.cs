@@ -98,9 +98,9 @@ namespace Dalrania.MathSolver.Visitors
             else if(exponentOp.Base is CNumber)
             {
                 CNumber b = (exponentOp.Base as CNumber);
-                // Stays 1 when a fractional exponent's parts are not plain numbers; Pow(1) then
-                // leaves the base unchanged.
-                double exp = 1;
+                // Stays NaN when the exponent is not a plain number or a fraction of plain
+                // numbers (a sum, say); the base is then not raised at all.
+                double exp = double.NaN;
 
                 if (exponentOp.Exponent is CDivideOperation)
                 {
@@ -134,7 +134,7 @@ namespace Dalrania.MathSolver.Visitors
 
                 // Pow reports whether it could produce an exact value; if not, the code falls
                 // through to simplifying the exponent itself.
-                bool done = b.Pow(exp);
+                bool done = !double.IsNaN(exp) && b.Pow(exp);
                 if (done)
                 {
                     Changed = true;

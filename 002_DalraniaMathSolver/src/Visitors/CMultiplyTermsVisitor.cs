@@ -169,6 +169,8 @@ namespace Dalrania.MathSolver.Visitors
                 {
                     mainTerm = new CTerm();
                     mainTerm.Coefficient = multiplyOperation.Children[0] as CNumber;
+                    // The new term takes the number's place, so what it gathers stays in the tree.
+                    multiplyOperation.Children[0] = mainTerm;
                 }
 
                 int nChildIndex = 0;

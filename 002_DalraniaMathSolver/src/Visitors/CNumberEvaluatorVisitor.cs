@@ -42,6 +42,21 @@ namespace Dalrania.MathSolver.Visitors
             return multiplyOperation;
         }
 
+        public override CNode Visit(CNegateOperation negateOperation)
+        {
+            return negateOperation;
+        }
+
+        public override CNode Visit(CAbsValueOperation absValueOperation)
+        {
+            return absValueOperation;
+        }
+
+        public override CNode Visit(CRadicalOperation exponentOperation)
+        {
+            return exponentOperation;
+        }
+
 		public override CNode Visit(CProperFractionOperation properFractionOperation)
 		{
 			// Terms count as numbers here only through their coefficients. A mixed number's value

@@ -3,12 +3,13 @@ using Dalrania.MathSolver.Nodes;
 namespace Dalrania.MathSolver.Visitors
 {
     /// <summary>
-    /// Sets Result when the variable being solved for appears as a bare variable or inside a term.
+    /// Sets Result when Variable appears as a bare variable or inside a term.
     /// Result is never cleared during a walk; only Reset clears it.
     /// </summary>
     public class CVariableExistenceVisitor : CNodeVisitor
     {
         public bool Result { get; private set; }
+        public CVariable Variable { get; set; }
 
         public CVariableExistenceVisitor()
         {
@@ -24,7 +25,7 @@ namespace Dalrania.MathSolver.Visitors
         public override CNode Visit(CVariable variable)
         {
             // Matching is by name, so a separate instance with the same name counts.
-            if (variable.GetName() == CMathSolver.VariableToSolveFor.GetName())
+            if (variable.GetName() == Variable.GetName())
             {
                 Result = true;
             }
@@ -34,7 +35,7 @@ namespace Dalrania.MathSolver.Visitors
 
 		public override CNode Visit(CTerm term)
 		{
-            if (term.HasVariable(CMathSolver.VariableToSolveFor))
+            if (term.HasVariable(Variable))
             {
                 Result = true;
             }
