@@ -77,6 +77,7 @@ namespace Dalrania.MathSolver.Tests
         [InlineData("x<x+5", "*")]
         [InlineData("2x<=2x", "*")]
         [InlineData("2x<2x", "")]
+        [InlineData("x/(-2)<3", "x>-6")]
         public void Inequations(string sProblem, string sResult)
         {
             Assert.Equal(sResult, Solve.Algebra1(sProblem).GetResult());
@@ -103,6 +104,14 @@ namespace Dalrania.MathSolver.Tests
             Task<CMathSolver> solving = Task.Run(() => Solve.Algebra1(sProblem));
             Assert.True(solving.Wait(TimeSpan.FromSeconds(30)), sProblem + " did not stop");
             Assert.Contains(sEquation, solving.Result.GetResult());
+        }
+
+        [Fact]
+        public void VariableAddendsBesideARadicalAreMovedAsAStep()
+        {
+            CMathSolver solver = Solve.Algebra1("x^(1/2)+x=6");
+            Assert.Equal("4", solver.GetResult());
+            Assert.Contains("<h3>1. Move Term with Variable to Right</h3>", solver.GetHtmlSolution());
         }
 
         [Theory]

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Dalrania.MathSolver.Tests
@@ -11,10 +12,19 @@ namespace Dalrania.MathSolver.Tests
 
         [Theory]
         [InlineData("2*3^(1/2)+3*3^(1/2)*|x|")]
+        [InlineData("1/(x+1)+1/2+1/3")]
         public void SimplifiedExpressionKeepsItsValue(string sProblem)
         {
             string sResult = Solve.Algebra1(sProblem).GetResult();
             Assert.True(Evaluate.Close(Evaluate.Text(sProblem, VALUE), Evaluate.Text(sResult, VALUE)), sProblem + " gave " + sResult);
+        }
+
+        [Fact]
+        public void AProductOfFractionsIsMultipliedInOneStep()
+        {
+            CMathSolver solver = Solve.PreAlgebra("(1/2)*(1/3)*(1/5)");
+            Assert.Equal("1/30", solver.GetResult());
+            Assert.Single(Regex.Matches(solver.GetHtmlSolution(), "Multiply Fractions"));
         }
     }
 }

@@ -186,13 +186,14 @@ namespace Dalrania.MathSolver.Operations
         }
 
         /// <summary>
-        /// The opposite of division is multiplication by the numerator, placed in slot 1; slot 0 is
-        /// left for the caller.
+        /// The opposite of division is multiplication by the denominator, placed in slot 1; slot 0
+        /// is left for the caller.
         /// </summary>
         public override COperation CloneOpposite()
         {
             CMultiplyOperation operation = new CMultiplyOperation();
-            operation.Children[1] = Children[0].Clone();
+            operation.Append(null);
+            operation.Append(Denominator);
             return operation;
         }
         

@@ -29,8 +29,7 @@ namespace Dalrania.MathSolver.Rules
             CVariable var = equation.VariableToSolveFor;
 
             // The left side must be a product whose first child is a whole number and whose second
-            // child is a term holding the variable, as in 4 * (2x) = 8. Only these first two
-            // children are used.
+            // child is a term holding the variable, as in 4 * (2x) = 8.
             if (!(expLeft.RootNode is CMultiplyOperation) || !expLeft.RootNode.Children[0].IsWholeNumber() || 
                 !(expLeft.RootNode.Children[1] is CTerm) || !expLeft.RootNode.Children[1].HasVariable(var))
                 return false;
@@ -46,8 +45,10 @@ namespace Dalrania.MathSolver.Rules
             divideNode.Denominator.SetDirtyRecursive(true);
 
             expRight.RootNode = divideNode;
-            // The term replaces the product, so 4 * (2x) = 8 becomes 2x = 8 / 4.
-            expLeft.RootNode = multiplyNode.Children[1];
+            // The number leaves the product, so 4 * (2x) = 8 becomes 2x = 8 / 4; any further
+            // factors stay beside the term.
+            multiplyNode.Children.RemoveAt(0);
+            expLeft.RootNode = multiplyNode.Children.Count == 1 ? multiplyNode.Children[0] : multiplyNode;
 
             RaiseChangedEvent(equation);
             return true;

@@ -32,6 +32,7 @@ namespace Dalrania.MathSolver.Rules
 				}
 				COperation cOperation = expressionLeft.RootNode as COperation;
 				CNode remainder = expressionLeft.RootNode;
+				bool bConstantNumerator = cOperation is CDivideOperation && cOperation.Children[0].IsResultNumber();
 				// ExtractNumber may replace remainder with the single surviving child, which is
 				// why the left root is reassigned from it.
 				CNode constant = this.ExtractNumber(ref remainder);
@@ -46,9 +47,10 @@ namespace Dalrania.MathSolver.Rules
 				{
 					if (cOperation is CMultiplyOperation || cOperation is CDivideOperation)
 					{
-						COperation oppositeOperation = cOperation.CloneOpposite();
-						oppositeOperation.Children[0] = expressionRight.RootNode;
-						oppositeOperation.Children[1] = constant;
+						// a/x = r gives x = a/r, so a constant numerator is divided by the right side.
+						COperation oppositeOperation = bConstantNumerator ? new CDivideOperation() : cOperation.CloneOpposite();
+						oppositeOperation.Children[bConstantNumerator ? 1 : 0] = expressionRight.RootNode;
+						oppositeOperation.Children[bConstantNumerator ? 0 : 1] = constant;
 						constant.SetDirtyRecursive(true);
 						oppositeOperation.SetDirty(true);
 						expressionRight.RootNode = oppositeOperation;
@@ -83,6 +85,11 @@ namespace Dalrania.MathSolver.Rules
 					cDivideOperation.LeftChild = cNumber;
 					cDivideOperation.RightChild = cTerm.Coefficient;
 					expressionRight.RootNode = cDivideOperation;
+					// Dividing both sides by a negative coefficient reverses an inequality.
+					if (cTerm.Coefficient.IsSignNegative())
+					{
+						equation.SwapRelation();
+					}
 					cTerm.Coefficient = new CNumber(1L);
 					base.TranslatorKey = ETranslatorKey.DIVIDE_BOTH_SIDES_BY_CONSTANT;
 					base.RaiseChangedEvent(equation, true);

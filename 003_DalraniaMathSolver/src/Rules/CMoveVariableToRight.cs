@@ -92,6 +92,7 @@ namespace Dalrania.MathSolver.Rules
 							cAddOperation.Append(movedNode.Negate());
 							expressionRight.RootNode = cAddOperation;
 						}
+						base.RaiseChangedEvent(equation, true);
 						return true;
 					}
 				}

@@ -34,6 +34,11 @@ namespace Dalrania.MathSolver.Rules
 				leftDivide.Denominator.SetDirtyRecursive(true);
 				expressionRight.RootNode = cMultiplyOperation;
 				expressionLeft.RootNode = leftDivide.LeftChild;
+				// Multiplying both sides by a negative number reverses an inequality.
+				if (leftDivide.Denominator.IsSignNegative())
+				{
+					equation.SwapRelation();
+				}
 				base.RaiseChangedEvent(equation, true);
 				return true;
 			}
@@ -45,6 +50,10 @@ namespace Dalrania.MathSolver.Rules
 				cMultiplyOperation.Append(expressionLeft.RootNode);
 				expressionLeft.RootNode = cMultiplyOperation;
 				expressionRight.RootNode = rightDivide.LeftChild;
+				if (rightDivide.Denominator.IsSignNegative())
+				{
+					equation.SwapRelation();
+				}
 				base.RaiseChangedEvent(equation, true);
 				return true;
 			}

@@ -40,8 +40,10 @@ namespace Dalrania.MathSolver.Visitors
 				// ones keeps a single 1.
 				if (multOperation.Children[i].IsOne())
 				{
-					// After a removal the next child shifts into index i and is skipped this pass.
-					multOperation.Children.RemoveAt(i);
+					// After a removal the next child shifts into index i, so i steps back to
+					// check it too.
+					multOperation.Children.RemoveAt(i--);
+					Changed = true;
 				}
 			}
 

@@ -172,13 +172,13 @@ namespace Dalrania.MathSolver.Visitors
                 }
 
 
-                // Variables are removed from the term while it is indexed forward, so the element
-                // that follows each removal is skipped.
+                // Variables are removed from the term while it is indexed forward, so i steps back
+                // after each removal to check the element that shifts into its slot.
                 for (int i = 0; i < node1.Variables.Count; ++i)
                 {
                     if (denominator.FactorVariable(node1.Variables[i]))
                     {
-                        node1.Variables.RemoveAt(i);
+                        node1.Variables.RemoveAt(i--);
                         changed = true;
                     }
                 }
@@ -250,8 +250,8 @@ namespace Dalrania.MathSolver.Visitors
 
         /// <summary>
         /// Combines each pair of children (i, j) with j after i. A combined pair writes its result
-        /// to one slot and removes the other child, so continue runs with the same j, which now
-        /// holds the next sibling.
+        /// to one slot and removes the other child, and j steps back so that the next sibling,
+        /// now in slot j, is tried too.
         /// </summary>
         public override CNode Visit(CMultiplyOperation multiplyOperation)
         {
@@ -265,7 +265,7 @@ namespace Dalrania.MathSolver.Visitors
                     {
                         multiplyOperation.Children[i] = MultiplyWholeNumberWithFraction(multiplyOperation.Children[i], multiplyOperation.Children[j] as CDivideOperation);
                         multiplyOperation.Children[i].SetDirtyRecursive();
-                        multiplyOperation.Children.RemoveAt(j);
+                        multiplyOperation.Children.RemoveAt(j--);
                         Changed = true;
                         continue;
                     }
@@ -280,7 +280,7 @@ namespace Dalrania.MathSolver.Visitors
                             {
                                 multiplyOperation.Children[i] = MultiplyFractionWithWholeNumber(divideOperation, multiplyOperation.Children[j]);
                                 multiplyOperation.Children[i].SetDirtyRecursive();
-                                multiplyOperation.Children.RemoveAt(j);
+                                multiplyOperation.Children.RemoveAt(j--);
                                 Changed = true;
                                 continue;
                             }
@@ -300,7 +300,7 @@ namespace Dalrania.MathSolver.Visitors
                             MultiplyFractionWithTerm(divideOperation, node, ref replacement);
                             multiplyOperation.Children[i] = replacement;
                             multiplyOperation.Children[i].SetDirtyRecursive();
-                            multiplyOperation.Children.RemoveAt(j);
+                            multiplyOperation.Children.RemoveAt(j--);
                             Changed = true;
                             continue;
                         }
@@ -315,7 +315,7 @@ namespace Dalrania.MathSolver.Visitors
                         MultiplyFractionWithTerm(multiplyOperation.Children[j] as CDivideOperation, multiplyOperation.Children[i] as CTerm, ref replacement);
                         multiplyOperation.Children[i] = replacement;
                         multiplyOperation.Children[i].SetDirtyRecursive();
-                        multiplyOperation.Children.RemoveAt(j);
+                        multiplyOperation.Children.RemoveAt(j--);
                         Changed = true;
                         continue;
                     }
@@ -323,7 +323,7 @@ namespace Dalrania.MathSolver.Visitors
                     {
                         multiplyOperation.Children[i] = MultiplyFractionWithFraction(multiplyOperation.Children[i] as CDivideOperation, multiplyOperation.Children[j] as CDivideOperation);
                         multiplyOperation.Children[i].SetDirtyRecursive();
-                        multiplyOperation.Children.RemoveAt(j);
+                        multiplyOperation.Children.RemoveAt(j--);
                         Changed = true;
                         continue;
                     }
@@ -334,7 +334,7 @@ namespace Dalrania.MathSolver.Visitors
                         {
                             multiplyOperation.Children[i] = result;
                             multiplyOperation.Children[i].SetDirtyRecursive();
-                            multiplyOperation.Children.RemoveAt(j);
+                            multiplyOperation.Children.RemoveAt(j--);
                             Changed = true;
                             continue;
                         }
@@ -441,7 +441,12 @@ namespace Dalrania.MathSolver.Visitors
                     // child is not one.
                     CDivideOperation dividend = addOperation.Children[0] as CDivideOperation;
 
-                    addOperation.Children[0] = dividend.Numerator;
+                    // The multiplier cancels the whole denominator, or only its factor in a
+                    // product denominator, as in the second pass below.
+                    if (dividend.Denominator.BuilderEquals(nodeMultiple))
+                        addOperation.Children[0] = dividend.Numerator;
+                    else
+                        (dividend.Denominator as CMultiplyOperation).RemoveFactor(nodeMultiple);
 
                     CMultiplyOperation multOperation = new CMultiplyOperation();
                     multOperation.Append(addOperation.Children[1]);

@@ -52,6 +52,7 @@ namespace Dalrania.MathSolver.Visitors
                 // reduction below.
                 if (null != NumberNumerator && null != NumberDenominator && 0 == NumberNumerator.CompareTo(NumberDenominator))
                 {
+                    Changed = true;
                     CNumber Result = new CNumber(1);
                     Result.SetDirty(true);
                     return Result;

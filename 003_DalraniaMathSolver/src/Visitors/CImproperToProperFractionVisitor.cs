@@ -36,8 +36,8 @@ namespace Dalrania.MathSolver.Visitors
                 }
 
                 // Only fractions whose magnitude of numerator exceeds that of the denominator are
-                // converted.
-                if (null != Numerator && null != Denominator && 0 < Numerator.Abs().CompareTo(Denominator.Abs()))
+                // converted, and never one over zero.
+                if (null != Numerator && null != Denominator && !Denominator.IsZero() && 0 < Numerator.Abs().CompareTo(Denominator.Abs()))
                 {
                     CProperFractionOperation PropFrac = new CProperFractionOperation();
                     // The whole part keeps the sign, while the remainder fraction is made
@@ -50,6 +50,7 @@ namespace Dalrania.MathSolver.Visitors
                     // Exact divisions such as 6/3 return the whole number alone.
                     if (PropFrac.Fraction.Numerator.IsZero())
                     {
+                        Changed = true;
                         return PropFrac.Coefficient;
                     }
 

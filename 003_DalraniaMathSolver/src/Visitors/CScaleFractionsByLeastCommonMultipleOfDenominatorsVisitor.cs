@@ -59,6 +59,13 @@ namespace Dalrania.MathSolver.Visitors
                         varbers.Add(v);
                     }
                 }
+                else
+                {
+                    // Any other denominator, a sum say, has no number to scale by, and the list
+                    // would no longer line up with the children.
+                    shouldCommonDenom = false;
+                    break;
+                }
             }
 
             // Zero denominators are left out of the LCM, but they stay in the list so that

@@ -68,6 +68,7 @@ namespace Dalrania.MathSolver.Visitors
         {
             if (divideOperation.Numerator.IsZero())
             {
+                Changed = true;
                 return new CNumber(0);
             }
 
