@@ -37,7 +37,7 @@ namespace Dalrania.Algebra1.ProblemGenerators.Fundamentals
             GenerateMultOrDiv();
             CNumber a = GenerateNumber(true, nMin, nMax);
             CVariable variable = GenerateVariable();
-            // Draws 0 or 1; both branches build the same shape.
+            // Draws 0 or 1: the number comes first, or the variable does.
             int num = _Random.Next(2);
             tree = add;
 
@@ -50,8 +50,8 @@ namespace Dalrania.Algebra1.ProblemGenerators.Fundamentals
                 }
                 else if (num == 1)
                 {
-                    add.Append(RandomQuantityOrNegate(a));
                     add.Append(RandomQuantityOrNegate(variable));
+                    add.Append(RandomQuantityOrNegate(a));
                 }
             }
             else
