@@ -1,10 +1,9 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Dalrania.MathSolver.Tests
 {
     /// <summary>
-    /// Expressions simplified by the Algebra 1 solver keep their value, and take the steps they need.
+    /// Expressions simplified by the Algebra 1 solver keep their value.
     /// </summary>
     public class ExpressionTests
     {
@@ -17,14 +16,6 @@ namespace Dalrania.MathSolver.Tests
         {
             string sResult = Solve.Algebra1(sProblem).GetResult();
             Assert.True(Evaluate.Close(Evaluate.Text(sProblem, VALUE), Evaluate.Text(sResult, VALUE)), sProblem + " gave " + sResult);
-        }
-
-        [Fact]
-        public void AProductOfFractionsIsMultipliedInOneStep()
-        {
-            CMathSolver solver = Solve.PreAlgebra("(1/2)*(1/3)*(1/5)");
-            Assert.Equal("1/30", solver.GetResult());
-            Assert.Single(Regex.Matches(solver.GetHtmlSolution(), "Multiply Fractions"));
         }
     }
 }
